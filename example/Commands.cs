@@ -1,0 +1,83 @@
+// The host's commands, one a line (see README): input for the next frame, frames, host physics
+// (triggers and joint forces) and a look at an object.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+	public static class Commands
+	{
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		/// <summary>Runs one command; false on quit.</summary>
+		public static bool Run(string line)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return true;
+			string arg = w.Length > 1 ? w[1] : "";
+			string[] a = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			switch (w[0])
+			{
+				case "quit": return false;
+				case "frames": Host.Frames(int.Parse(arg)); break;
+				case "key": Input.HostKey(arg, true); Host.Frame(); Input.HostKey(arg, false); break;
+				case "hold": Input.HostKey(arg, true); Host.Frame(); break;
+				case "release": Input.HostKey(arg, false); Host.Frame(); break;
+				case "button": Input.HostButton(arg, true); Host.Frame(); Input.HostButton(arg, false); break;
+				case "click":
+					Button b = Active<Button>(arg);
+					if (b == null) Console.WriteLine("no active button " + arg); else b.onClick.Invoke();
+					Host.Frame();
+					break;
+				case "slide":
+					string name = arg.Substring(0, arg.LastIndexOf(' '));
+					Slider s = Active<Slider>(name);
+					if (s == null) Console.WriteLine("no active slider " + name); else s.value = F(a[a.Length - 1]);
+					Host.Frame();
+					break;
+				case "type": Input.inputString = arg; Host.Frame(); break;
+				case "mouse": Input.mousePosition = new Vector3(F(a[0]), F(a[1]), 0); Host.Frame(); break;
+				case "down": Input.HostMouse(0, true); Host.Frame(); break;
+				case "up": Input.HostMouse(0, false); Host.Frame(); break;
+				case "scroll": Input.HostScroll(F(arg)); Host.Frame(); break;
+				case "trigger": Trigger(a[0], a[1]); Host.Frame(); break;
+				case "force":
+					GameObject j = GameObject.Find(a[0]);
+					if (j == null) Console.WriteLine("no object " + a[0]); else j.GetComponent<HingeJoint2D>().reactionForce = new Vector2(F(a[1]), 0);
+					Host.Frame();
+					break;
+				case "show": Console.WriteLine(Show(arg)); break;
+				default: Console.WriteLine("unknown command " + w[0]); break;
+			}
+			return !Host.quitRequested;
+		}
+
+		public static T Active<T>(string name) where T : Component
+		{
+			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+		}
+
+		/// <summary>B's collider enters A's trigger: A's scripts get OnTriggerEnter2D.</summary>
+		public static void Trigger(string a, string b)
+		{
+			GameObject ga = GameObject.Find(a), gb = GameObject.Find(b);
+			if (ga == null || gb == null) { Console.WriteLine("no object " + (ga == null ? a : b)); return; }
+			ga.SendMessage("OnTriggerEnter2D", gb.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+		}
+
+		public static string Show(string name)
+		{
+			GameObject g = GameObject.Find(name) ?? Host.FindAny(name);
+			if (g == null) return name + ": not found";
+			string s = name + ": active " + g.activeInHierarchy + " position " + g.transform.position + " scale " + g.transform.localScale;
+			Text t = g.GetComponent<Text>();
+			if (t != null) s += " text \"" + t.text + "\"";
+			RageSpline r = g.GetComponent<RageSpline>();
+			if (r != null) s += " points " + string.Join(" ", r.spline.points.Select(p => p.point.ToString()));
+			return s;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The blood that a broken part shows.
+/// </summary>
+public class BloodCollision : MonoBehaviour {
+}

@@ -1,0 +1,307 @@
+// Stand-in for the Unity engine's rendering types, kept as data: nothing is drawn. Renderer.bounds
+// comes from the MeshFilter's mesh in world space; Camera maps screen and world for an orthographic
+// view over a fixed Screen; Texture2D keeps pixels and encodes them in this stand-in's own format.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+		public static int PropertyToID(string name) { return name.GetHashCode(); }
+	}
+
+	public class Material : Object
+	{
+		internal Dictionary<string, object> props = new Dictionary<string, object>();
+		internal Renderer owner;
+		public Shader shader;
+		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public int renderQueue;
+		public void SetColor(string n, Color c) { props[n] = c; }
+		public Color GetColor(string n) { object v; return props.TryGetValue(n, out v) ? (Color)v : Color.white; }
+		public void SetInt(string n, int v) { props[n] = (float)v; }
+		public int GetInt(string n) { return (int)GetFloat(n); }
+		public void SetFloat(string n, float v) { props[n] = v; }
+		public float GetFloat(string n) { object v; return props.TryGetValue(n, out v) ? (float)v : 0f; }
+		public void SetTexture(string n, Texture t) { props[n] = t; }
+		public Texture GetTexture(string n) { object v; return props.TryGetValue(n, out v) ? (Texture)v : null; }
+		public bool HasProperty(string n) { return props.ContainsKey(n); }
+	}
+
+	public class Renderer : Component
+	{
+		bool isEnabled = true;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public string sortingLayerName = "Default";
+		public int sortingOrder;
+		public int sortingLayerID;
+		Material shared = new Material((Shader)null) { name = "Default-Material" };
+		public Material sharedMaterial { get { return shared; } set { shared = value; } }
+		public Material material
+		{
+			get { if (shared != null && shared.owner != this) { shared = new Material(shared) { owner = this }; } return shared; }
+			set { shared = value; if (value != null) value.owner = this; }
+		}
+		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+		public Material[] sharedMaterials { get { return new[] { shared }; } set { shared = value.Length > 0 ? value[0] : null; } }
+		public bool isVisible { get { return isEnabled && gameObject.activeInHierarchy; } }
+		public virtual Bounds bounds
+		{
+			get
+			{
+				MeshFilter f = GetComponent<MeshFilter>();
+				Mesh m = f == null ? null : f.sharedMesh;
+				if (m == null || m.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
+				Bounds b = new Bounds(transform.TransformPoint(m.vertices[0]), Vector3.zero);
+				foreach (Vector3 v in m.vertices) b.Encapsulate(transform.TransformPoint(v));
+				return b;
+			}
+		}
+	}
+	public class MeshRenderer : Renderer { }
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX, flipY;
+	}
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Mesh sharedMesh;
+		public Transform[] bones = new Transform[0];
+		public Transform rootBone;
+		public override Bounds bounds
+		{
+			get
+			{
+				if (sharedMesh == null || sharedMesh.vertices.Length == 0) return new Bounds(transform.position, Vector3.zero);
+				Bounds b = new Bounds(transform.TransformPoint(sharedMesh.vertices[0]), Vector3.zero);
+				foreach (Vector3 v in sharedMesh.vertices) b.Encapsulate(transform.TransformPoint(v));
+				return b;
+			}
+		}
+	}
+
+	public class LineRenderer : Renderer
+	{
+		Vector3[] points = new Vector3[2];
+		public bool useWorldSpace = true;
+		public float startWidth = 1f, endWidth = 1f;
+		public Color startColor = Color.white, endColor = Color.white;
+		public bool loop;
+		public int numCapVertices, numCornerVertices;
+		public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
+		public int numPositions { get { return positionCount; } set { positionCount = value; } }
+		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetPosition(int index, Vector3 position) { points[index] = position; }
+		public Vector3 GetPosition(int index) { return points[index]; }
+		public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
+		public int GetPositions(Vector3[] positions) { System.Array.Copy(points, positions, Mathf.Min(points.Length, positions.Length)); return points.Length; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public float widthMultiplier { get { return startWidth; } set { startWidth = endWidth = value; } }
+	}
+
+	public struct BoneWeight
+	{
+		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
+		public float weight0, weight1, weight2, weight3;
+	}
+
+	public sealed class Mesh : Object
+	{
+		Vector3[] verts = new Vector3[0];
+		int[] tris = new int[0];
+		internal MeshFilter ownerFilter;
+		public Vector2[] uv = new Vector2[0];
+		public Color[] colors = new Color[0];
+		public Color32[] colors32 = new Color32[0];
+		public Vector3[] normals = new Vector3[0];
+		public Vector4[] tangents = new Vector4[0];
+		BoneWeight[] weights = new BoneWeight[0];
+		public Matrix4x4[] bindposes = new Matrix4x4[0];
+		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
+		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = value == null ? new int[0] : (int[])value.Clone(); } }
+		public BoneWeight[] boneWeights { get { return (BoneWeight[])weights.Clone(); } set { weights = value == null ? new BoneWeight[0] : (BoneWeight[])value.Clone(); } }
+		public int vertexCount { get { return verts.Length; } }
+		public Bounds bounds
+		{
+			get
+			{
+				if (verts.Length == 0) return new Bounds();
+				Bounds b = new Bounds(verts[0], Vector3.zero);
+				foreach (Vector3 v in verts) b.Encapsulate(v);
+				return b;
+			}
+		}
+		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; colors = new Color[0]; normals = new Vector3[0]; weights = new BoneWeight[0]; }
+		public void RecalculateNormals() { normals = verts.Select(v => Vector3.back).ToArray(); }
+		public void RecalculateBounds() { }
+		public void SetTriangles(int[] t, int submesh) { triangles = t; }
+		public int[] GetTriangles(int submesh) { return triangles; }
+		public void MarkDynamic() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		Mesh m;
+		public Mesh sharedMesh { get { return m; } set { m = value; } }
+		public Mesh mesh
+		{
+			get
+			{
+				if (m == null) { m = new Mesh(); m.ownerFilter = this; }
+				else if (m.ownerFilter != this) { Mesh copy = (Mesh)Object.Instantiate(m); copy.ownerFilter = this; copy.name = m.name + " Instance"; m = copy; }
+				return m;
+			}
+			set { m = value; if (value != null) value.ownerFilter = this; }
+		}
+	}
+
+	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32, RGB565 }
+	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureWrapMode { Repeat, Clamp }
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+		public FilterMode filterMode;
+		public TextureWrapMode wrapMode;
+	}
+
+	public class Texture2D : Texture
+	{
+		Color32[] pixels;
+		const string Magic = "STUBIMG1";
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
+		{
+			this.width = width; this.height = height;
+			pixels = Enumerable.Repeat(new Color32(205, 205, 205, 255), width * height).ToArray();
+		}
+		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
+		public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
+		public void SetPixels(Color[] c) { pixels = c.Select(p => (Color32)p).ToArray(); }
+		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+		public void Apply() { }
+		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
+
+		/// <summary>Copies the active render target; nothing is drawn, so it holds the camera's background colour.</summary>
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			Color fill = RenderTexture.active != null ? RenderTexture.active.clearColor : Color.black;
+			for (int y = 0; y < (int)source.height; y++)
+				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, fill);
+		}
+
+		/// <summary>This stand-in's own picture format, read back by LoadImage and WWW.texture.</summary>
+		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
+		public byte[] EncodeToJPG(int quality)
+		{
+			List<byte> b = new List<byte>(System.Text.Encoding.ASCII.GetBytes(Magic));
+			b.AddRange(System.BitConverter.GetBytes(width));
+			b.AddRange(System.BitConverter.GetBytes(height));
+			foreach (Color32 p in pixels) { b.Add(p.r); b.Add(p.g); b.Add(p.b); b.Add(p.a); }
+			return b.ToArray();
+		}
+		public byte[] EncodeToPNG() { return EncodeToJPG(); }
+
+		/// <summary>Reads this stand-in's format, or the size of a PNG (its pixels stay blank).</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24) return false;
+			if (System.Text.Encoding.ASCII.GetString(data, 0, 8) == Magic)
+			{
+				width = System.BitConverter.ToInt32(data, 8); height = System.BitConverter.ToInt32(data, 12);
+				pixels = new Color32[width * height];
+				for (int i = 0; i < pixels.Length && 16 + i * 4 + 3 < data.Length; i++)
+					pixels[i] = new Color32(data[16 + i * 4], data[17 + i * 4], data[18 + i * 4], data[19 + i * 4]);
+				return true;
+			}
+			if (data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+			{
+				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+				pixels = Enumerable.Repeat(new Color32(255, 255, 255, 255), width * height).ToArray();
+				return true;
+			}
+			return false;
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public static RenderTexture active;
+		internal Color clearColor = Color.black;
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+		public void Release() { }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+	}
+
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	/// <summary>An orthographic camera over the fixed 1920x1080 Screen, looking along its forward axis.</summary>
+	public class Camera : Behaviour
+	{
+		public bool orthographic = true;
+		public float orthographicSize = 5f;
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+		public RenderTexture targetTexture;
+		public int cullingMask = -1;
+		public float depth;
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
+		public static Camera[] allCameras { get { return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c && c.enabled).ToArray(); } }
+		public static int allCamerasCount { get { return allCameras.Length; } }
+
+		float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float k = UnitsPerPixel;
+			return transform.position + transform.right * ((p.x - Screen.width / 2f) * k) + transform.up * ((p.y - Screen.height / 2f) * k) + transform.forward * p.z;
+		}
+		public Vector3 WorldToScreenPoint(Vector3 w)
+		{
+			Vector3 d = w - transform.position;
+			float k = UnitsPerPixel;
+			return new Vector3(Vector3.Dot(d, transform.right) / k + Screen.width / 2f, Vector3.Dot(d, transform.up) / k + Screen.height / 2f, Vector3.Dot(d, transform.forward));
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
+		public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
+		/// <summary>Draws nothing; the target texture only takes the background colour.</summary>
+		public void Render() { if (targetTexture != null) targetTexture.clearColor = backgroundColor; }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawSphere(Vector3 center, float radius) { }
+	}
+}

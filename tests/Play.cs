@@ -1,0 +1,46 @@
+// Test helper: a fresh player on an empty data folder, with the host's scenes, driven by the host's
+// commands; it records what the scripts log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public class Play : IDisposable
+	{
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "dr-test-" + Guid.NewGuid().ToString("N"));
+		public readonly List<string> Log = new List<string>();
+		public readonly List<string> Errors = new List<string>();
+
+		public Play()
+		{
+			Host.Reset();
+			Application.persistentDataPath = Path.Combine(Data, "player");
+			Directory.CreateDirectory(Application.persistentDataPath);
+			Application.logMessageReceived += Record;
+			Example.Scenes.RegisterAll();
+		}
+
+		void Record(string text, string stack, LogType type)
+		{
+			Log.Add(text);
+			if (type == LogType.Exception || type == LogType.Error) Errors.Add(text);
+		}
+
+		public string Levels { get { return Path.Combine(Application.persistentDataPath, "levels"); } }
+		public void Start(string scene) { Host.StartScene(scene); }
+		public void Run(params string[] commands) { foreach (string c in commands) Example.Commands.Run(c); }
+		public GameObject Find(string name) { return GameObject.Find(name) ?? Host.FindAny(name); }
+
+		public void Dispose()
+		{
+			Application.logMessageReceived -= Record;
+			Host.Reset();
+			try { Directory.Delete(Data, true); } catch (IOException) { }
+		}
+	}
+}
