@@ -27,6 +27,7 @@ namespace UnityEngine
 		/// <summary>Clears every object, timer, input and time value; tests call it between runs.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject g in Engine.LiveObjects()) if (g && g.transform.parent == null) Engine.DestroyNow(g);
 			Engine.objects.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear(); Engine.delayed.Clear(); Engine.asyncOps.Clear();
 			Engine.prefabs.Clear(); Engine.pendingScene = null; Engine.quit = false;
 			Engine.activeScene = new Scene(""); SceneManager.ResetEvents(); Input.Reset();
