@@ -51,5 +51,21 @@ namespace Example
 			s.maxValue = max;
 			return s;
 		}
+		/// <summary>
+		/// The popup's panel (hidden) under parent with its Text and three Buttons, each with a Text label, and
+		/// the show_popup receiver on owner wired to them: left and middle close, right answers.
+		/// </summary>
+		public static popup Popup(GameObject owner, Transform parent)
+		{
+			popup p = owner.AddComponent<popup>();
+			p.panel = Ui("Popup", parent);
+			p.text = Text("PopupText", p.panel.transform);
+			p.left = Button("PopupLeft", p.panel.transform, p.close);
+			p.middle = Button("PopupMiddle", p.panel.transform, p.close);
+			p.right = Button("PopupRight", p.panel.transform, p.answer);
+			foreach (Button b in new[] { p.left, p.middle, p.right }) Text("Text", b.transform);
+			p.panel.SetActive(false);
+			return p;
+		}
 	}
 }

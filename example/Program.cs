@@ -18,7 +18,7 @@ namespace Example
 			Directory.CreateDirectory(Application.persistentDataPath);
 			LevelServer.Server server = StartServer(Path.Combine(data, "server"));
 			Scenes.RegisterAll();
-			Host.StartScene("menu");
+			Host.StartScene(args.Length > 1 ? args[1] : "menu");
 			string line;
 			while (!Host.quitRequested && (line = Console.ReadLine()) != null)
 			{

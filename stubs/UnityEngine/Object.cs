@@ -76,6 +76,7 @@ namespace UnityEngine
 		public T[] GetComponentsInParent<T>(bool includeInactive) { return owner.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
 		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
 	}
 
@@ -262,6 +263,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { Send(methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Send(methodName, value, true); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, false, options == SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, value, true, options == SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName) { foreach (GameObject g in GetComponentsInChildren<Transform>().Select(t => t.gameObject)) g.Send(methodName, null, false, false); }
 

@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Receiver of show_popup, beside each sender. The scene builds the panel with its Text and three
+/// Buttons, wires them here, and wires the left and middle buttons to close and the right one to
+/// answer.
+/// </summary>
+public class popup : MonoBehaviour {
+
+	public GameObject panel;
+	public Text text;
+	public Button left;
+	public Button middle;
+	public Button right;
+
+	/// <summary>
+	/// p is {message, left, middle, right}; a button shows only when its label is not empty.
+	/// </summary>
+	void show_popup (object[] p) {
+		panel.SetActive(true);
+		text.text = (string)p[0];
+		Label(left, (string)p[1]);
+		Label(middle, (string)p[2]);
+		Label(right, (string)p[3]);
+	}
+
+	void Label (Button b, string label) {
+		b.gameObject.SetActive(!string.IsNullOrEmpty(label));
+		if (b.gameObject.activeSelf) b.GetComponentInChildren<Text>().text = label;
+	}
+
+	/// <summary>
+	/// Hides the panel and takes away the blur of whatever sits beside it.
+	/// </summary>
+	public void close () {
+		panel.SetActive(false);
+		SendMessage("Delete_blur", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// The right answer to the question on show: closes, then carries out that question's answer,
+	/// chosen by the message. Each question's owner adds a line here, e.g.
+	/// if (text.text == "Are you sure want to remove this level?") remove_level();
+	/// </summary>
+	public void answer () {
+		close();
+	}
+}
