@@ -1,6 +1,7 @@
 // The host: plays the engine's part for the game's scripts. It registers the scenes and prefabs,
 // starts the level server's stand-in on loopback with .NET's proxy setting pointed at it, starts the
-// menu scene (or the scene named by the second argument) and then reads one command a line from standard input (see Commands.cs).
+// menu scene (or the scene named by the second argument) and then reads one command a line from
+// standard input (see Commands.cs).
 using System;
 using System.IO;
 using System.Net;
