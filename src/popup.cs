@@ -8,8 +8,11 @@ using UnityEngine.UI;
 /// </summary>
 public class popup : MonoBehaviour {
 
+	/// <summary>The panel holding the rest; hidden until show_popup.</summary>
 	public GameObject panel;
+	/// <summary>Shows the message.</summary>
 	public Text text;
+	/// <summary>The three answers, each labelled by a Text child.</summary>
 	public Button left;
 	public Button middle;
 	public Button right;
