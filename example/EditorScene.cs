@@ -117,6 +117,8 @@ namespace Example
 			Make.Button("Close", help.transform, d.closed_help);
 
 			cam.AddComponent<PointMarkers>();
+			cam.AddComponent<ScaleFrame>();
+			Make.Obj("Grid", null, typeof(SimpleZoom)).GetComponent<SimpleZoom>().cam = camera;
 			Keyboard k = cam.AddComponent<Keyboard>();
 			k.KeyboardGroup = keyboard; k.Tip = tip; k.Name = name;
 			// POPUP: the receiver of show_popup (the menu branch's popup class) goes here once it is on main.

@@ -1,0 +1,81 @@
+// The editor's selection tools (J14-J16, J22, J23: select, lasso, move, rotate, scale, lock, erase,
+// copy and paste, depth and zoom) and its panels (J17-J21, J24: colour, physics, layer, width,
+// settings and grid, thumbnail) through the host's editor scene and commands.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class EditorToolsTests
+	{
+		/// <summary>The editor on a fresh player opening a new level "lev" with the select tool.</summary>
+		static Play Editor()
+		{
+			Play p = new Play();
+			Directory.CreateDirectory(p.Levels);
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":1}");
+			GB.LevelName = "lev"; GBgame.load_level = false; GB.Depth = 0; GB.Grid_on = false;
+			Draw_my.object_sel.Clear(); Draw_my.tool = "select"; Draw_my.AddPoint = 0; Lean.LeanTouch.Fingers.Clear(); Drag.dragging = false;
+			p.Start("editor");
+			p.Run("frames 2");
+			return p;
+		}
+
+		// World x, y on the drawing plane as a pointer command (the camera shows 54 pixels a unit).
+		static string At(float x, float y) { return "mouse " + (960 + x * 54) + " " + (540 + y * 54); }
+		// Taps wait out the double tap time, so the next one is a new tap.
+		static void Tap(Play p, float x, float y) { p.Run(At(x, y), "down", "up", "frames 20"); }
+		/// <summary>Press at the first point, move through the others, release; the finger events see the pointer of the frame before.</summary>
+		static void Move(Play p, params float[] xy)
+		{
+			p.Run(At(xy[0], xy[1]), "down");
+			for (int i = 2; i < xy.Length; i += 2) p.Run(At(xy[i], xy[i + 1]));
+			p.Run(At(xy[xy.Length - 2] + 0.01f, xy[xy.Length - 1]), "up");
+		}
+		/// <summary>A box from (x0, y0) to (x1, y1), then back to the select tool with the box selected.</summary>
+		static RageSpline Box(Play p, float x0, float y0, float x1, float y1)
+		{
+			p.Run("click Button_box");
+			Move(p, x0, y0, (x0 + x1) / 2, (y0 + y1) / 2, x1, y1);
+			p.Run("click Button_move", "frames 20");
+			return Draw_my.object_sel.Last();
+		}
+		static string[] Points(RageSpline r) { return r.spline.points.Select(q => ((Vector2)r.transform.TransformPoint(q.point)).ToString()).ToArray(); }
+		static Transform Centr(Play p) { return p.Find("Centr").transform; }
+		static string Label(Play p, string slider) { return p.Find(slider).GetComponentInChildren<Text>().text; }
+
+		[Fact]
+		public void J14_TapShiftAndLassoSelect_DragMovesTheGroup()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 4, 0, 6, 2);
+				a.SetFillColor1(new Color(0.2f, 0.4f, 0.6f));
+				Tap(p, 1, 1);
+				Assert.Equal(new[] { a }, Draw_my.object_sel);
+				Assert.Same(Centr(p), a.transform.parent);
+				Assert.NotNull(a.GetComponent<LineRenderer>());
+				Assert.Null(b.GetComponent<LineRenderer>());
+				Assert.Equal(0.4f, p.Find("ColorG").GetComponent<Slider>().value, 3);
+				p.Run("hold left shift");
+				Tap(p, 5, 1);
+				p.Run("release left shift");
+				Assert.Equal(new[] { a, b }, Draw_my.object_sel);
+				Tap(p, 3, 5);
+				Assert.Empty(Draw_my.object_sel);
+				Assert.Null(a.GetComponent<LineRenderer>());
+
+				Move(p, -1, 1, -0.5f, 1, 1, 1, 3, 1, 5, 1, 7, 1);
+				Assert.Equal(new[] { a, b }, Draw_my.object_sel);
+				Move(p, 1, 1, 1.5f, 1.5f, 2, 2);
+				Assert.Equal(new[] { "(1.0, 1.0)", "(3.0, 1.0)", "(3.0, 3.0)", "(1.0, 3.0)" }, Points(a));
+				Assert.Equal("(6.0, 2.0)", ((Vector2)b.transform.position).ToString());
+				Assert.Equal(new[] { a, b }, Draw_my.object_sel);
+				Assert.Empty(p.Errors);
+			}
+		}
+	}
+}
