@@ -77,5 +77,112 @@ namespace Tests
 				Assert.Empty(p.Errors);
 			}
 		}
+
+		[Fact]
+		public void J15_RotateTurnsAboutCentrAndBakesOnRelease()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 4, 2);
+				p.Run("click Button_rotate");
+				p.Run(At(4, 1), "down", At(3, 2), At(2, 3));
+				Assert.Equal(90f, Centr(p).eulerAngles.z, 2);
+				p.Run("up");
+				Assert.Equal(0f, Centr(p).eulerAngles.z);
+				Assert.Equal(new[] { "(3.0, -1.0)", "(3.0, 3.0)", "(1.0, 3.0)", "(1.0, -1.0)" }, Points(a));
+				Assert.Equal(Quaternion.identity, a.transform.rotation);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J16_ScaleFrameCornersScaleTheGroupAndLeaveWithTheTool()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 4, 2);
+				p.Run("click Button_scale");
+				Assert.Equal(new[] { "(0.0, 0.0)", "(4.0, 0.0)", "(4.0, 2.0)", "(0.0, 2.0)" }, Enumerable.Range(0, 4).Select(i => ((Vector2)p.Find("Corner " + i).transform.position).ToString()));
+				p.Run(At(4, 2), "down", At(5, 2.5f), At(6, 3), "up");
+				Assert.Equal(new Vector3(2, 2, 1), Centr(p).localScale);
+				Assert.Equal(new[] { "(-2.0, -1.0)", "(6.0, -1.0)", "(6.0, 3.0)", "(-2.0, 3.0)" }, Points(a));
+				Assert.Equal("(6.0, 3.0)", ((Vector2)p.Find("Corner 2").transform.position).ToString());
+				p.Run("click Button_move");
+				Assert.Null(GameObject.Find("Corner 0"));
+				Tap(p, 9, 9);
+				Assert.Equal(new Vector3(2, 2, 1), a.transform.localScale);
+				Assert.Equal(Vector3.one, Centr(p).localScale);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J22_LockEraseCopyAndPaste()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2);
+				p.Run("key l");
+				Tap(p, 1, 1);
+				Assert.Equal(1, a.locked);
+				Assert.Same(p.Find("Objects").transform, a.transform.parent);
+				Move(p, 1, 1, 2, 2, 3, 3);
+				p.Run(At(1, 1), "down", "up", "down", "up");
+				Assert.Equal(new[] { "b", "(1.0, 1.0)" }, new[] { a.name, ((Vector2)a.transform.position).ToString() });
+				// The double tap on a locked shape centres the camera on it instead.
+				p.Find("Main Camera").transform.position = new Vector3(0, 0, -20);
+				p.Run("frames 20", "click Button_lock");
+				Tap(p, 1, 1);
+				Assert.Equal(0, a.locked);
+				Assert.Same(Centr(p), a.transform.parent);
+
+				p.Find("Main Camera").transform.position = new Vector3(-5, 4, -20);
+				p.Run("hold left ctrl", "key c", "key v", "release left ctrl");
+				RageSpline copy = Draw_my.object_sel.Single();
+				Assert.NotSame(a, copy);
+				Assert.Equal("b", copy.name);
+				Assert.Equal(new Vector3(-5, 4, 0), copy.transform.position);
+				Assert.Equal(2, p.Find("Objects").GetComponentsInChildren<RageSpline>().Length + Centr(p).GetComponentsInChildren<RageSpline>().Length);
+				p.Run("click Button_erase");
+				Assert.False(copy);
+				p.Find("Main Camera").transform.position = new Vector3(0, 0, -20);
+				Tap(p, 1, 1);
+				p.Run("key delete");
+				Assert.False(a);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J23_DepthSliderJumpToAShapesDepthAndZoom()
+		{
+			using (Play p = Editor())
+			{
+				Transform cam = p.Find("Main Camera").transform;
+				p.Run("slide DEPTH 3");
+				Assert.Equal(new object[] { 3f, 3f, "3" }, new object[] { GB.Depth, cam.localPosition.z, Label(p, "DEPTH") });
+				p.Run(At(1, 1));
+				Assert.Equal(new Vector3(1, 1, 3), Draw_my.mousePos);
+				RageSpline a = Box(p, 0, 0, 2, 2);
+				Assert.Equal(new object[] { 3, 3f, "z 3" }, new object[] { a.layer, a.transform.position.z, a.GetComponent<Renderer>().sortingLayerName });
+				p.Run("slide DEPTH 0");
+				Tap(p, 9, 9);
+				p.Run(At(1, 1), "down", "up", "down", "up");
+				Assert.Equal(new object[] { 3f, 3f, 3f }, new object[] { GB.Depth, p.Find("DEPTH").GetComponent<Slider>().value, cam.localPosition.z });
+
+				Camera camera = cam.GetComponent<Camera>();
+				Transform grid = p.Find("Grid").transform;
+				p.Run(At(4, 2), "scroll 1");
+				Assert.Equal(9.5f, camera.orthographicSize);
+				Assert.Equal(1.1f, grid.localScale.x, 4);
+				Vector3 pivot = camera.ScreenToWorldPoint(new Vector3(960 + 4 * 54, 540 + 2 * 54, 20));
+				Assert.Equal(-0.1f * pivot.x, grid.position.x, 3);
+				for (int i = 0; i < 30; i++) p.Run("scroll -1");
+				Assert.Equal(20f, camera.orthographicSize);
+				for (int i = 0; i < 40; i++) p.Run("scroll 1");
+				Assert.Equal(1f, camera.orthographicSize);
+				Assert.Empty(p.Errors);
+			}
+		}
 	}
 }
