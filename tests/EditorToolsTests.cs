@@ -184,5 +184,139 @@ namespace Tests
 				Assert.Empty(p.Errors);
 			}
 		}
+
+		[Fact]
+		public void J17_ColourPanelRecoloursTheLastSelectedShapeAndTheButton()
+		{
+			using (Play p = Editor())
+			{
+				Image button = p.Find("Button_color").GetComponent<Image>();
+				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 4, 0, 6, 2);
+				b.SetFillColor1(new Color(0.2f, 0.4f, 0.6f, 1));
+				Tap(p, 1, 1);
+				p.Run("hold left shift");
+				Tap(p, 5, 1);
+				p.Run("release left shift", "click Button_color");
+				Assert.True(p.Find("SelectColor").activeSelf);
+				Assert.Equal(new[] { "51", "102", "153", "100" }, new[] { "ColorR", "ColorG", "ColorB", "ColorA" }.Select(s => Label(p, s)));
+				p.Run("slide ColorR 1", "slide ColorA 0.5");
+				Assert.Equal(new Color(1, 0.4f, 0.6f, 0.5f).ToString(), b.fillColor1.ToString());
+				Assert.Equal(b.fillColor1, button.color);
+				Assert.Equal(new[] { "255", "50" }, new[] { Label(p, "ColorR"), Label(p, "ColorA") });
+				Assert.NotEqual(b.fillColor1, a.fillColor1);
+
+				Tap(p, 9, 9);
+				Assert.False(p.Find("SelectColor").activeSelf);
+				p.Run("click Button_color", "slide ColorG 0");
+				Assert.Equal(new Color(1, 0, 0.6f, 0.5f).ToString(), button.color.ToString());
+				Assert.Equal(0.4f, b.fillColor1.g);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J18_PhysicsPanelSetsTheSelectedShapesAndReloads()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 4, 0, 6, 2);
+				p.Run("click Button_physic", "slide MASS 5", "slide FRICTION 5", "slide BOUNCE 10", "slide SMOOTH 4", "slide ROTATE 3", "slide COLLISION 2");
+				Assert.Equal(new[] { 5, 5, 10, 4, 3, 2 }, new[] { b.mass, b.friction, b.bounce, b.VertexDensity, b.rot, b.coll });
+				PhysicsMaterial2D m = b.GetComponent<PolygonCollider2D>().sharedMaterial;
+				Assert.Equal(0.25f, m.friction, 4);
+				Assert.Equal(0.2f, m.bounciness, 4);
+				Assert.Equal("PLAYER", Label(p, "COLLISION"));
+				p.Run("slide MASS 0", "slide COLLISION 3");
+				Assert.Equal(new[] { "STATIC", "OBJECTS" }, new[] { Label(p, "MASS"), Label(p, "COLLISION") });
+				Assert.Equal(10, a.friction);
+
+				Tap(p, 1, 1);
+				Assert.Equal(10f, p.Find("FRICTION").GetComponent<Slider>().value);
+				Tap(p, 5, 1);
+				p.Run("click Button_physic");
+				Assert.Equal(new[] { 0f, 5f, 10f, 4f, 3f, 3f }, new[] { "MASS", "FRICTION", "BOUNCE", "SMOOTH", "ROTATE", "COLLISION" }.Select(s => p.Find(s).GetComponent<Slider>().value));
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J19_LayerPanelOrderAndDepth()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 4, 0, 6, 2), c = Box(p, 8, 0, 10, 2);
+				Tap(p, 1, 1);
+				p.Run("click Button_layer", "slide ORDER 2");
+				Tap(p, 9, 9);
+				Assert.Equal(new[] { b, c, a }, p.Find("Objects").GetComponentsInChildren<RageSpline>());
+				Assert.Equal(new[] { 0, 1, 2 }, new[] { b, c, a }.Select(s => s.GetComponent<Renderer>().sortingOrder));
+				Tap(p, 5, 1);
+				p.Run("click Button_layer", "slide LayerDEPTH 4");
+				Assert.Equal(new object[] { 4f, "z 4", 4 }, new object[] { b.transform.position.z, b.GetComponent<Renderer>().sortingLayerName, b.layer });
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J20_LineWidthFromTheSliderAndBack()
+		{
+			using (Play p = Editor())
+			{
+				p.Run("click Button_line", "frames 2");
+				Tap(p, 0, 0); Tap(p, 4, 0);
+				p.Run("key return", "click Button_move", "frames 20");
+				RageSpline line = p.Find("l").GetComponent<RageSpline>();
+				p.Run("click Button_color");
+				Assert.True(p.Find("SelectWidth").activeSelf);
+				p.Run("slide WIDTH 4");
+				Assert.Equal(0.2f, line.OutlineWidth, 4);
+				Assert.Equal("4", Label(p, "WIDTH"));
+				line.OutlineWidth = 0.35f;
+				Tap(p, 9, 9);
+				Tap(p, 2, 0);
+				Assert.Equal(7f, p.Find("WIDTH").GetComponent<Slider>().value);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J21_BackgroundGridSliderAndSnapping()
+		{
+			using (Play p = Editor())
+			{
+				p.Run("click Button_setting");
+				Assert.Equal("40", Label(p, "Grid"));
+				p.Run("slide BackR 0.5", "slide BackG 0", "slide BackB 0.2", "slide Grid 20");
+				Assert.Equal(new Color(0.5f, 0, 0.2f, 1), Camera.main.backgroundColor);
+				Assert.Equal(0.5f, GB.Grid);
+				Assert.Equal("128", Label(p, "BackR"));
+				p.Run("mouse 1030 551");
+				Assert.Equal(new[] { 1.296f, 0.204f }, new[] { Draw_my.mousePos.x, Draw_my.mousePos.y });
+				p.Run("click Button_grid", "mouse 1030 551");
+				Assert.True(GB.Grid_on);
+				Assert.Equal(new Vector3(1.5f, 0, 0), Draw_my.mousePos);
+				p.Run("click Button_grid", "mouse 1030 551");
+				Assert.False(GB.Grid_on);
+				Assert.Equal(1.296f, Draw_my.mousePos.x);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void J24_PhotoWritesA320x180PictureOfTheView()
+		{
+			using (Play p = Editor())
+			{
+				Camera.main.backgroundColor = new Color(0, 0, 1, 1);
+				p.Run("click Button_foto");
+				Texture2D t = new Texture2D(2, 2);
+				Assert.True(t.LoadImage(File.ReadAllBytes(Path.Combine(p.Levels, "lev.jpg"))));
+				Assert.Equal(new[] { 320, 180 }, new[] { t.width, t.height });
+				Assert.Equal(Color.blue, t.GetPixel(10, 10));
+				Assert.True(p.Find("CanvasMenu").activeSelf);
+				Assert.Null(Camera.main.targetTexture);
+				Assert.Empty(p.Errors);
+			}
+		}
 	}
 }
