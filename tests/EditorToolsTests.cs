@@ -266,7 +266,8 @@ namespace Tests
 				Tap(p, 0, 0); Tap(p, 4, 0);
 				p.Run("key return", "click Button_move", "frames 20");
 				RageSpline line = p.Find("l").GetComponent<RageSpline>();
-				p.Run("click Button_color");
+				p.Run("click Button_color", "slide ColorG 0");
+				Assert.Equal(0f, line.outlineColor1.g);
 				Assert.True(p.Find("SelectWidth").activeSelf);
 				p.Run("slide WIDTH 4");
 				Assert.Equal(0.2f, line.OutlineWidth, 4);
@@ -315,6 +316,58 @@ namespace Tests
 				Assert.Equal(Color.blue, t.GetPixel(10, 10));
 				Assert.True(p.Find("CanvasMenu").activeSelf);
 				Assert.Null(Camera.main.targetTexture);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void LassoKeepsToTheCurrentDepthAndPasteGoesToIt()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2);
+				p.Run("slide DEPTH 2");
+				Box(p, 4, 0, 6, 2);
+				p.Run("slide DEPTH 0");
+				Tap(p, 3, 5);
+				Move(p, -1, 1, -0.5f, 1, 1, 1, 3, 1, 5, 1, 7, 1);
+				Assert.Equal(new[] { a }, Draw_my.object_sel);
+				p.Run("hold left ctrl", "key c", "slide DEPTH 2", "key v", "release left ctrl");
+				RageSpline copy = Draw_my.object_sel.Single();
+				Assert.Equal(new object[] { 2f, 2, "z 2" }, new object[] { copy.transform.position.z, copy.layer, copy.GetComponent<Renderer>().sortingLayerName });
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void OnlyTheSelectToolDragsAndOnlyCornersScale()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2);
+				p.Run("click Button_scale");
+				Move(p, 1, 1, 2, 2, 3, 3);
+				Assert.Equal(Vector3.one, Centr(p).localScale);
+				Assert.Equal(new Vector3(1, 1, 0), a.transform.position);
+				p.Run("click Button_scale");
+				Assert.Null(GameObject.Find("Corner 0"));
+				Assert.Equal("tool:select", GB.tool);
+				Assert.Empty(p.Errors);
+			}
+		}
+
+		[Fact]
+		public void DragTakesItsOffsetAgainWhenCentrIsPlacedAnew()
+		{
+			using (Play p = Editor())
+			{
+				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 1, 1, 3, 3);
+				Tap(p, 0.5f, 0.5f);
+				// The press is on both; the drag selects the upper one, b, and moves it from there.
+				Move(p, 1.5f, 1.5f, 2, 2, 2.5f, 2.5f);
+				Assert.Equal(new[] { b }, Draw_my.object_sel);
+				Assert.Equal("(2.5, 2.5)", ((Vector2)b.transform.position).ToString());
+				Assert.Equal("(1.0, 1.0)", ((Vector2)a.transform.position).ToString());
 				Assert.Empty(p.Errors);
 			}
 		}
