@@ -196,7 +196,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J26_RenameDuplicateHelpSettingsAndExit()
+		public void J26_RenameDuplicateDeleteHelpSettingsAndExit()
 		{
 			using (Play p = Editor(null))
 			{
@@ -219,10 +219,24 @@ namespace Tests
 				p.Run("click Button_setting");
 				Assert.False(p.Find("SettingMenu").activeSelf);
 
-				p.Run("click Button_exit", "frames 2");
+				p.Run("click Button_delete");
+				Assert.Equal("Are you sure want to remove this level?", p.Find("PopupText").GetComponent<UnityEngine.UI.Text>().text);
+				p.Run("click PopupLeft");
+				Assert.False(p.Find("Popup").activeSelf || Blur(p));
+				Assert.True(File.Exists(Path.Combine(p.Levels, "three")));
+				p.Run("click Button_delete", "click PopupRight", "frames 2");
+				Assert.False(File.Exists(Path.Combine(p.Levels, "three")) || File.Exists(Path.Combine(p.Levels, "three.jpg")));
+				Assert.True(File.Exists(Path.Combine(p.Levels, "two")));
 				Assert.Equal("menu", SceneManager.GetActiveScene().name);
 				Assert.Null(GB.LevelName);
+				Assert.Null(GameObject.Find("Objects"));
+
+				GB.LevelName = "two";
+				SceneManager.LoadScene("editor");
+				p.Run("frames 2", "click Button_exit", "frames 2");
+				Assert.Equal("menu", SceneManager.GetActiveScene().name);
 				Assert.False(GBgame.load_level);
+				Assert.Null(GameObject.Find("Objects"));
 				Assert.Empty(p.Errors);
 			}
 		}
