@@ -9,8 +9,7 @@ using Lean;
 /// </summary>
 public class PointMarkers : MonoBehaviour {
 
-	public Color pointColor = Color.white;
-	public Color handleColor = new Color(0.3f, 0.7f, 1f);
+	static readonly Color handleColor = new Color(0.3f, 0.7f, 1f);
 
 	GameObject held;
 	Vector3 from;
@@ -41,7 +40,7 @@ public class PointMarkers : MonoBehaviour {
 	/// </summary>
 	void addPoint () {
 		int i = GB.pointMarker.Count;
-		GameObject point = Marker("Point " + i, pointColor);
+		GameObject point = Marker("Point " + i, Color.white);
 		foreach (string h in new[] { "HandleIn ", "HandleOut " }) {
 			LineRenderer line = Marker(h + i, handleColor).AddComponent<LineRenderer>();
 			line.material = new Material(Shader.Find("Sprites/Default"));
@@ -100,7 +99,7 @@ public class PointMarkers : MonoBehaviour {
 	/// </summary>
 	void clear_point () {
 		foreach (GameObject m in GB.pointMarker) {
-			Paint(m.GetComponent<RageSpline>(), pointColor);
+			Paint(m.GetComponent<RageSpline>(), Color.white);
 		}
 	}
 

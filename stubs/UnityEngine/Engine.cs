@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static bool quitRequested { get { return Engine.quit; } }
 		/// <summary>The first live object of that name, active or not.</summary>
 		public static GameObject FindAny(string name) { return Engine.LiveObjects().FirstOrDefault(g => g.name == name); }
-		/// <summary>Clears every object, timer, input and time value; tests call it between runs.</summary>
+		/// <summary>Destroys every object (as quitting does) and clears timers, input and time; tests call it between runs.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject g in Engine.LiveObjects()) if (g && g.transform.parent == null) Engine.DestroyNow(g);
