@@ -121,7 +121,7 @@ namespace Example
 			Make.Obj("Grid", null, typeof(SimpleZoom)).GetComponent<SimpleZoom>().cam = camera;
 			Keyboard k = cam.AddComponent<Keyboard>();
 			k.KeyboardGroup = keyboard; k.Tip = tip; k.Name = name;
-			// POPUP: the receiver of show_popup (the menu branch's popup class) goes here once it is on main.
+			Make.Popup(cam, canvas.transform);
 		}
 	}
 }
