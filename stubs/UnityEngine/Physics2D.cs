@@ -128,8 +128,11 @@ namespace UnityEngine
 	public class HingeJoint2D : AnchoredJoint2D
 	{
 		public bool useMotor, useLimits;
-		public JointMotor2D motor;
-		public JointAngleLimits2D limits;
+		JointMotor2D m;
+		JointAngleLimits2D l;
+		/// <summary>Setting the motor turns it on, and setting the limits turns them on, as in Unity.</summary>
+		public JointMotor2D motor { get { return m; } set { m = value; useMotor = true; } }
+		public JointAngleLimits2D limits { get { return l; } set { l = value; useLimits = true; } }
 		public float jointAngle, jointSpeed;
 		public JointLimitState2D limitState;
 	}
