@@ -33,7 +33,7 @@ namespace Example
 			Game_start gs = ui.AddComponent<Game_start>();
 			Transform canvas = Make.Ui("Canvas", null).transform;
 			canvas.gameObject.AddComponent<Canvas>();
-			// The popup (show_popup) goes here once it lands on main.
+			Make.Popup(ui, canvas);
 			g.Times = Make.Text("Times", canvas);
 			g.ControlButtons = Make.Ui("ControlButtons", canvas);
 			g.HelpButton = Make.Button("HelpButton", canvas).gameObject;
@@ -171,6 +171,7 @@ namespace Example
 		{
 			GameObject m = Make.Ui(name, parent);
 			buttons = names.Select(n => Make.Button(n, m.transform)).ToArray();
+			foreach (Button b in buttons) b.gameObject.AddComponent<shake>();
 			m.SetActive(false);
 			return m;
 		}
