@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,5 +49,16 @@ public class popup : MonoBehaviour {
 	/// </summary>
 	public void answer () {
 		close();
+		if (text.text == "Are you sure want to remove this level?") remove_level();
+	}
+
+	/// <summary>
+	/// Deletes the editor's level file and its picture, then leaves through Draw_my.del_level.
+	/// </summary>
+	void remove_level () {
+		string level = Application.persistentDataPath + "/levels/" + GB.LevelName;
+		File.Delete(level);
+		File.Delete(level + ".jpg");
+		SendMessage("del_level");
 	}
 }
