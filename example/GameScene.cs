@@ -13,16 +13,6 @@ namespace Example
 		public static void Register()
 		{
 			Host.RegisterScene("game", Build);
-			// Until the editor's registration lands on main.
-			Host.RegisterPrefab("Sprites/EmptyRot", EmptyRot);
-		}
-
-		/// <summary>The kinematic anchor a motor shape turns about.</summary>
-		static GameObject EmptyRot()
-		{
-			GameObject e = Body("EmptyRot", null, 0, 0);
-			e.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-			return e;
 		}
 
 		static void Build()
