@@ -75,6 +75,9 @@ namespace Example
 			string s = name + ": active " + g.activeInHierarchy + " position " + g.transform.position + " scale " + g.transform.localScale;
 			Text t = g.GetComponent<Text>();
 			if (t != null) s += " text \"" + t.text + "\"";
+			Rigidbody2D rb = g.GetComponent<Rigidbody2D>();
+			if (rb != null) s += " velocity " + rb.velocity + " spin " + rb.angularVelocity;
+			foreach (Joint2D j in g.GetComponents<Joint2D>()) s += " " + j.GetType().Name + (j.enabled ? " on" : " off");
 			RageSpline r = g.GetComponent<RageSpline>();
 			if (r != null) s += " points " + string.Join(" ", r.spline.points.Select(p => p.point.ToString()));
 			return s;
