@@ -96,7 +96,7 @@ namespace Example
 				if (p.ContainsKey(n) && up != null) Joint<HingeJoint2D>(p[n], p[up]);
 				string[] list = n.StartsWith("arm") || n.StartsWith("leg_l") ? new[] { "_a", "_b", "_c" }.Select(e => n.Substring(0, 5) + e).ToArray() : trunk;
 				int own = System.Array.IndexOf(list, n), other = System.Array.IndexOf(list, up);
-				if (own < 0) own = 1;
+				if (own < 0) own = 1; // the clothes follow tors_a
 				SkinnedMeshRenderer r = Find("s_" + n, hel).GetComponent<SkinnedMeshRenderer>();
 				r.bones = list.Select(e => p.ContainsKey(e) ? p[e].transform : null).ToArray();
 				r.sharedMesh = Quad(own, other < 0 ? own : other);
@@ -107,6 +107,7 @@ namespace Example
 			ta.AddComponent<ConstantForce2D>();
 			for (int i = 0; i < 6; i++) Joint<SpringJoint2D>(ta, rama).connectedAnchor = new Vector2(0, 1);
 			ta.AddComponent<spJoint>();
+			// cutting_part breaks below cutting_anima's force (5000), which is checked first.
 			ta.AddComponent<cutting_part>().Force = 2000;
 			p["arm_r_a"].AddComponent<cutting_part>().Force = 2000;
 			for (int i = 0; i < 2; i++) Joint<SpringJoint2D>(tb, rama);

@@ -184,6 +184,9 @@ namespace Tests
 				Assert.Equal("00:00:500", Text(p, "TimesEnd"));
 				Assert.Single(p.Log, "FINISH ALL");
 				Assert.Equal(1, GB.ads);
+				p.Run("button right", "button right", "button right", "button left");
+				Assert.Equal(1.5f, p.Find("EditF").transform.localScale.x);
+				p.Run("button left");
 				foreach (int ads in new[] { 2, 3, 1 })
 				{
 					p.Run("button Submit", "trigger Finish rama");
@@ -262,6 +265,9 @@ namespace Tests
 				join.upal = false;
 				GB.dead = true;
 				p.Run("hold w", "frames 3");
+				GB.dead = false;
+				FinishCollision.fin = true;
+				p.Run("frames 3");
 				Assert.Equal(0f, C<Rigidbody2D>(p, "coleso_zad").angularVelocity);
 			}
 		}
@@ -339,8 +345,9 @@ namespace Tests
 		public void J35_BikeBonesTakeThePoseFromTheResource()
 		{
 			string file = Path.Combine(Application.dataPath, "Resources", "bike.json"), saved = File.ReadAllText(file);
-			using (Play p = Game())
+			try
 			{
+				using Play p = Game();
 				Assert.Equal(Vector3.zero, p.Find("b_zad").transform.localPosition);
 				p.Run("frames 1");
 				Assert.Equal(new Vector3(-0.8f, -0.5f, 0), p.Find("b_zad").transform.localPosition);
@@ -351,7 +358,7 @@ namespace Tests
 				p.Find("bike").SendMessage("SavePos");
 				Assert.Equal(2f, JsonUtility.FromJson<SavePos>(File.ReadAllText(file)).pos[2].x);
 			}
-			File.WriteAllText(file, saved);
+			finally { File.WriteAllText(file, saved); }
 		}
 
 		[Fact]
