@@ -348,7 +348,7 @@ public class cutting_anima : MonoBehaviour
 
         if (j["arm_l_a"].reactionForce.x > ForceLArmA && j["arm_l_a"].enabled)
         {
-            joint_off("arm_l_a", "arm_r_c");
+            joint_off("arm_l_a", "arm_l_c");
         }
 
         if (j["arm_r_b"].reactionForce.x > ForceRArmB && j["arm_r_b"].enabled)
@@ -358,7 +358,7 @@ public class cutting_anima : MonoBehaviour
 
         if (j["arm_l_b"].reactionForce.x > ForceLArmB && j["arm_l_b"].enabled)
         {
-            Cutter("s_arm_l_b", "s_arm_l_a", "arm_l_b", "arm_r_c");
+            Cutter("s_arm_l_b", "s_arm_l_a", "arm_l_b", "arm_l_c");
         }
 
         if (j["arm_r_c"].reactionForce.x > ForceRArmC && j["arm_r_c"].enabled)
@@ -368,7 +368,7 @@ public class cutting_anima : MonoBehaviour
 
         if (j["arm_l_c"].reactionForce.x > ForceLArmC && j["arm_l_c"].enabled)
         {
-            Cutter("s_arm_l_c", "s_arm_l_b", "arm_l_c","arm_r_c");
+            Cutter("s_arm_l_c", "s_arm_l_b", "arm_l_c","arm_l_c");
         }
 
 

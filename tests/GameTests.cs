@@ -286,6 +286,8 @@ namespace Tests
 				Assert.Same(hel.transform, p.Find("arm_r_b").transform.parent);
 				Assert.Null(C<FixedJoint2D>(p, "arm_r_c"));
 				Assert.All(C<SkinnedMeshRenderer>(p, "s_arm_r_b").sharedMesh.boneWeights, w => Assert.Equal(1, w.boneIndex1));
+				p.Run("force arm_l_b 6000");
+				Assert.Null(C<FixedJoint2D>(p, "arm_l_c"));
 
 				p.Run("force tors_a 3000");
 				Assert.True(join.upal);
