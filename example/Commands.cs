@@ -78,8 +78,12 @@ namespace Example
 			Rigidbody2D rb = g.GetComponent<Rigidbody2D>();
 			if (rb != null) s += " velocity " + rb.velocity + " spin " + rb.angularVelocity;
 			foreach (Joint2D j in g.GetComponents<Joint2D>()) s += " " + j.GetType().Name + (j.enabled ? " on" : " off");
+			Image im = g.GetComponent<Image>();
+			if (im != null) s += " color " + im.color;
+			Slider sl = g.GetComponent<Slider>();
+			if (sl != null) s += " value " + sl.value + " label \"" + sl.GetComponentInChildren<Text>()?.text + "\"";
 			RageSpline r = g.GetComponent<RageSpline>();
-			if (r != null) s += " points " + string.Join(" ", r.spline.points.Select(p => p.point.ToString()));
+			if (r != null) s += " fill " + r.fillColor1 + " layer " + r.layer + " order " + g.GetComponent<Renderer>().sortingOrder + " points " + string.Join(" ", r.spline.points.Select(p => p.point.ToString()));
 			return s;
 		}
 	}

@@ -117,8 +117,9 @@ namespace Example
 			Make.Button("Close", help.transform, d.closed_help);
 
 			cam.AddComponent<PointMarkers>();
+			// ScaleFrame, after Draw_my too, reads this frame's mousePos; the wheel scales the backdrop (SimpleZoom).
 			cam.AddComponent<ScaleFrame>();
-			Make.Obj("Grid", null, typeof(SimpleZoom)).GetComponent<SimpleZoom>().cam = camera;
+			Make.Obj("Backdrop", null, typeof(SimpleZoom)).GetComponent<SimpleZoom>().cam = camera;
 			Keyboard k = cam.AddComponent<Keyboard>();
 			k.KeyboardGroup = keyboard; k.Tip = tip; k.Name = name;
 			Make.Popup(cam, canvas.transform);

@@ -171,7 +171,7 @@ namespace Tests
 				Assert.Equal(new object[] { 3f, 3f, 3f }, new object[] { GB.Depth, p.Find("DEPTH").GetComponent<Slider>().value, cam.localPosition.z });
 
 				Camera camera = cam.GetComponent<Camera>();
-				Transform grid = p.Find("Grid").transform;
+				Transform grid = p.Find("Backdrop").transform;
 				p.Run(At(4, 2), "scroll 1");
 				Assert.Equal(9.5f, camera.orthographicSize);
 				Assert.Equal(1.1f, grid.localScale.x, 4);
