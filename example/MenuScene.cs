@@ -50,6 +50,10 @@ namespace Example
 			sm.Login.SetActive(false);
 			sm.Register = Make.Ui("Register", canvas);
 			sm.Register.SetActive(false);
+			menu.AddComponent<login>().fields = new[] { Field("LoginName", sm.Login), Field("LoginPassword", sm.Login),
+				Field("RegisterName", sm.Register), Field("RegisterPassword", sm.Register) };
+			foreach (GameObject panel in new[] { sm.Login, sm.Register })
+				Make.Button(panel.name + "Close", panel.transform, () => { panel.SetActive(false); sm.Delete_blur(); });
 
 			sm.SelectEditor = Make.Ui("SelectEditor", canvas);
 			sm.SelectEditor.AddComponent<Animator>();
@@ -83,6 +87,11 @@ namespace Example
 			fon.bullet = Resources.Load<GameObject>("Sprites/bullet");
 			fon.tohk = Resources.Load<GameObject>("Sprites/tohk");
 			fon.canvas = Make.Obj("BackgroundCanvas", null, typeof(Canvas));
+		}
+
+		static InputField Field(string name, GameObject panel)
+		{
+			return Make.Ui(name, panel.transform).AddComponent<InputField>();
 		}
 
 		/// <summary>A level list's cell: the button with its frame and preview Images and its name and author Texts.</summary>

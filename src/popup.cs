@@ -1,3 +1,5 @@
+using System.Collections;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,5 +50,27 @@ public class popup : MonoBehaviour {
 	/// </summary>
 	public void answer () {
 		close();
+		if (text.text == "Are you sure want to upload this level?") StartCoroutine(community("upload.php"));
+		if (text.text == "Are you sure want to remove level from community?") StartCoroutine(community("delete.php"));
+	}
+
+	/// <summary>
+	/// Uploads the level GB.LevelName (its file and preview) as GB.Login's, or removes it from the
+	/// server and then sends Exit (GameUI beside it).
+	/// </summary>
+	IEnumerator community (string action) {
+		WWWForm form = new WWWForm();
+		form.AddField("login", GB.Login);
+		form.AddField("password", GB.password);
+		form.AddField("name", GB.LevelName);
+		string file = Application.persistentDataPath + "/levels/" + GB.LevelName;
+		if (action == "upload.php") {
+			form.AddBinaryData("level", File.ReadAllBytes(file));
+			if (File.Exists(file + ".jpg")) form.AddBinaryData("image", File.ReadAllBytes(file + ".jpg"));
+		}
+		WWW www = new WWW("http://game-levels.example/dr2/" + action, form);
+		yield return www;
+		print(action + " " + (www.error ?? www.text));
+		if (action == "delete.php") SendMessage("Exit");
 	}
 }

@@ -114,7 +114,9 @@ namespace UnityEngine
 
 	public class WWW : System.IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		// A client takes the proxy setting when made: a new one when the host changes it.
+		static HttpClient client;
+		static System.Net.IWebProxy proxy;
 		Task<HttpResponseMessage> request;
 		byte[] data;
 		string failure;
@@ -133,12 +135,16 @@ namespace UnityEngine
 				finished = true;
 				return;
 			}
+			if (client == null || proxy != HttpClient.DefaultProxy) { proxy = HttpClient.DefaultProxy; client = new HttpClient(); }
 			request = form == null ? client.GetAsync(url) : client.PostAsync(url, form.content);
 		}
 
 		void Finish()
 		{
-			if (finished || request == null || !request.IsCompleted) return;
+			if (finished || request == null) return;
+			// The host's network answers within a frame: wait for the reply, so runs repeat.
+			((System.IAsyncResult)request).AsyncWaitHandle.WaitOne(10000);
+			if (!request.IsCompleted) return;
 			finished = true;
 			if (request.IsFaulted || request.IsCanceled) { failure = request.Exception == null ? "Cancelled" : request.Exception.GetBaseException().Message; data = new byte[0]; return; }
 			HttpResponseMessage r = request.Result;

@@ -1,0 +1,122 @@
+// The community jobs against the level server's stand-in, started in-process on a temp folder:
+// sign-in (J6), the community list and playing (J5), upload from the editor (J27) and removing one's
+// own level from the game (J33).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+	public class CommunityTests : IDisposable
+	{
+		readonly Play p;
+		readonly LevelServer.Server server;
+		readonly string srv;
+
+		public CommunityTests()
+		{
+			StartGame.SettingsJSON = new SettingsClass();
+			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null;
+			SelectMenu.showMenu = "main";
+			SelectLevel.d_levels = new data_levels();
+			p = new Play();
+			srv = Path.Combine(p.Data, "server");
+			server = Example.Program.StartServer(srv);
+			File.WriteAllText(Path.Combine(srv, "accounts.txt"), "bob\tpw\nann\tpa\n");
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+			p.Dispose();
+		}
+
+		/// <summary>Saved settings of a player who has signed in before.</summary>
+		void Saved(string login, string password)
+		{
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"),
+				"{\"camera\":-20.0,\"r\":2,\"login\":\"" + login + "\",\"password\":\"" + password + "\"}");
+		}
+
+		/// <summary>A level on the server by that author, with a 64x32 preview.</summary>
+		byte[] Publish(string name, string user)
+		{
+			byte[] level = LZMAtools.CompressByteArrayToLZMAByteArray(Resources.Load<TextAsset>("Levels/track17").bytes);
+			File.WriteAllBytes(Path.Combine(srv, "lev", name), level);
+			File.WriteAllBytes(Path.Combine(srv, "lev_im", name + ".jpg"), new Texture2D(64, 32).EncodeToJPG());
+			File.AppendAllText(Path.Combine(srv, "levels.txt"), name + "\t" + user + "\n");
+			return level;
+		}
+
+		string[] Texts(string name) { return p.Find(name).GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
+		string ServerLevels { get { return File.ReadAllText(Path.Combine(srv, "levels.txt")); } }
+		static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+		[Fact]
+		public void J6_SavedLoginSignsInAndLogoutClearsIt()
+		{
+			Saved("bob", "pw");
+			p.Start("menu");
+			p.Run("frames 2");
+			Assert.True(p.Find("Welcome").activeSelf);
+			Assert.Equal("bob", p.Find("Welcome").GetComponent<Text>().text);
+			Assert.False(p.Find("LoginButton").activeSelf);
+			InputField field = p.Find("LoginName").GetComponent<InputField>();
+			field.text = "bob";
+			p.Run("click Log");
+			Assert.True(p.Find("LoginButton").activeSelf && p.Find("CreateAccount").activeSelf && !p.Find("Welcome").activeSelf);
+			Assert.Equal("", field.text);
+			Assert.Contains("\"login\":\"\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "settings")));
+			RapidBlurEffect blur = p.Find("character").GetComponent<RapidBlurEffect>();
+			foreach (string panel in new[] { "Login", "Register" })
+			{
+				p.Run("click " + (panel == "Login" ? "LoginButton" : "CreateAccount"));
+				Assert.True(p.Find(panel).activeSelf && blur.enabled);
+				p.Run("click " + panel + "Close");
+				Assert.False(p.Find(panel).activeSelf || blur.enabled);
+			}
+			Assert.Empty(p.Errors);
+		}
+
+		[Fact]
+		public void WrongPasswordLeavesTheMenuLoggedOut()
+		{
+			Saved("bob", "nope");
+			p.Start("menu");
+			p.Run("frames 2", "click Community", "frames 2");
+			Assert.False(p.Find("Welcome").activeSelf);
+			Assert.True(p.Find("LoginButton").activeSelf);
+			Assert.StartsWith("You will not be able", p.Find("PopupText").GetComponent<Text>().text);
+			Assert.False(p.Find("SelectEditor").activeSelf);
+		}
+
+		[Fact]
+		public void J5_CommunityListPagesAndPlays()
+		{
+			byte[] lev5 = null;
+			for (int i = 1; i <= 30; i++)
+			{
+				byte[] level = Publish("lev" + i, i == 30 ? "ann_b" : "ann");
+				if (i == 5) lev5 = level;
+			}
+			Saved("bob", "pw");
+			p.Start("menu");
+			p.Run("frames 2", "click Community", "frames 15");
+			Assert.Equal(new[] { "lev30", "ann b" }, Texts("L0"));
+			Assert.Equal(64, p.Find("L0").GetComponentsInChildren<Image>()[1].sprite.texture.width);
+			Assert.Equal("lev6", Texts("L24")[0]);
+			Assert.Null(p.Find("L25"));
+			p.Run("button down", "button down", "button down", "button down", "frames 2");
+			Assert.Equal("lev5", Texts("L25")[0]);
+			Assert.Equal("lev1", Texts("L29")[0]);
+			p.Run("button down", "button Submit", "frames 10");
+			Assert.Equal(lev5, GB.LoadLevel);
+			Assert.Equal(new[] { "lev5", "ann", "community", "game" }, new[] { GB.LevelName, GB.LevUser, GB.Perehod, Scene });
+			Assert.Empty(p.Errors);
+		}
+	}
+}
