@@ -16,7 +16,8 @@ public class login : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Accepted, the menu shows the login; refused, GB.Login is cleared so the menu stays logged out.
+	/// Accepted, the menu shows the login; refused, GB.Login is cleared so the menu stays logged out
+	/// (a server out of reach leaves it as saved).
 	/// </summary>
 	IEnumerator sign_in () {
 		WWWForm form = new WWWForm();
@@ -24,12 +25,8 @@ public class login : MonoBehaviour {
 		form.AddField("password", GB.password);
 		WWW www = new WWW("http://game-levels.example/dr2/login.php", form);
 		yield return www;
-		if (www.error == null && www.text == "ok") {
-			SendMessage("LoginButton_show");
-		} else {
-			print("login refused");
-			GB.Login = string.Empty;
-		}
+		if (www.text == "ok") SendMessage("LoginButton_show");
+		if (www.text == "error") GB.Login = string.Empty;
 	}
 
 	void ResetField () {
