@@ -50,8 +50,19 @@ public class popup : MonoBehaviour {
 	/// </summary>
 	public void answer () {
 		close();
+		if (text.text == "Are you sure want to remove this level?") remove_level();
 		if (text.text == "Are you sure want to upload this level?") StartCoroutine(community("upload.php"));
 		if (text.text == "Are you sure want to remove level from community?") StartCoroutine(community("delete.php"));
+	}
+
+	/// <summary>
+	/// Deletes the editor's level file and its picture, then leaves through Draw_my.del_level.
+	/// </summary>
+	void remove_level () {
+		string level = Application.persistentDataPath + "/levels/" + GB.LevelName;
+		File.Delete(level);
+		File.Delete(level + ".jpg");
+		SendMessage("del_level");
 	}
 
 	/// <summary>
