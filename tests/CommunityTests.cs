@@ -39,15 +39,24 @@ namespace Tests
 		void Saved(string login, string password)
 		{
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"),
-				"{\"camera\":-20.0,\"r\":2,\"login\":\"" + login + "\",\"password\":\"" + password + "\"}");
+				"{\"help_editor\":1,\"camera\":-20.0,\"r\":2,\"login\":\"" + login + "\",\"password\":\"" + password + "\"}");
 		}
 
-		/// <summary>A level on the server by that author, with a 64x32 preview.</summary>
-		byte[] Publish(string name, string user)
+		/// <summary>A level in that folder (lev on the server, levels of the player) with a 64x32 preview.</summary>
+		static byte[] Level(string folder, string name)
 		{
 			byte[] level = LZMAtools.CompressByteArrayToLZMAByteArray(Resources.Load<TextAsset>("Levels/track17").bytes);
-			File.WriteAllBytes(Path.Combine(srv, "lev", name), level);
-			File.WriteAllBytes(Path.Combine(srv, "lev_im", name + ".jpg"), new Texture2D(64, 32).EncodeToJPG());
+			Directory.CreateDirectory(folder);
+			File.WriteAllBytes(Path.Combine(folder, name), level);
+			File.WriteAllBytes(Path.Combine(folder, name + ".jpg"), new Texture2D(64, 32).EncodeToJPG());
+			return level;
+		}
+
+		/// <summary>A level on the server by that author.</summary>
+		byte[] Publish(string name, string user)
+		{
+			byte[] level = Level(Path.Combine(srv, "lev"), name);
+			File.Move(Path.Combine(srv, "lev", name + ".jpg"), Path.Combine(srv, "lev_im", name + ".jpg"));
 			File.AppendAllText(Path.Combine(srv, "levels.txt"), name + "\t" + user + "\n");
 			return level;
 		}
@@ -116,6 +125,27 @@ namespace Tests
 			p.Run("button down", "button Submit", "frames 10");
 			Assert.Equal(lev5, GB.LoadLevel);
 			Assert.Equal(new[] { "lev5", "ann", "community", "game" }, new[] { GB.LevelName, GB.LevUser, GB.Perehod, Scene });
+			Assert.Empty(p.Errors);
+		}
+
+		[Fact]
+		public void J27_UploadSendsTheLevelThatThenShowsInTheList()
+		{
+			Saved("bob", "pw");
+			byte[] level = Level(p.Levels, "my_track");
+			GB.Login = "bob";
+			GB.password = "pw";
+			GB.LevelName = "my_track";
+			GBgame.load_level = false;
+			p.Start("editor");
+			p.Run("frames 2", "click Button_upload");
+			Assert.Equal("Are you sure want to upload this level?", p.Find("PopupText").GetComponent<Text>().text);
+			p.Run("click PopupRight", "frames 2");
+			Assert.Equal(level, File.ReadAllBytes(Path.Combine(srv, "lev", "my_track")));
+			Assert.True(File.Exists(Path.Combine(srv, "lev_im", "my_track.jpg")));
+			p.Start("menu");
+			p.Run("frames 2", "click Community", "frames 15");
+			Assert.Equal(new[] { "my track", "bob" }, Texts("L0"));
 			Assert.Empty(p.Errors);
 		}
 	}
