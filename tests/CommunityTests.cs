@@ -23,6 +23,7 @@ namespace Tests
 			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null;
 			SelectMenu.showMenu = "main";
 			SelectLevel.d_levels = new data_levels();
+			GBgame.load_level = FinishCollision.fin = GB.dead = false;
 			p = new Play();
 			srv = Path.Combine(p.Data, "server");
 			server = Example.Program.StartServer(srv);
@@ -125,6 +126,13 @@ namespace Tests
 			p.Run("button down", "button Submit", "frames 10");
 			Assert.Equal(lev5, GB.LoadLevel);
 			Assert.Equal(new[] { "lev5", "ann", "community", "game" }, new[] { GB.LevelName, GB.LevUser, GB.Perehod, Scene });
+			Assert.True(p.Find("Objects").GetComponentsInChildren<RageSpline>().Length >= 2);
+			p.Run("button Cancel");
+			Assert.True(p.Find("PauseCommunityMenu").activeSelf);
+			Assert.Null(GameObject.Find("DeleteCommLog"));
+			p.Run("click ExitComm", "frames 15");
+			Assert.True(p.Find("SelectEditor").activeSelf);
+			Assert.Equal("lev30", Texts("L0")[0]);
 			Assert.Empty(p.Errors);
 		}
 
@@ -146,6 +154,26 @@ namespace Tests
 			p.Start("menu");
 			p.Run("frames 2", "click Community", "frames 15");
 			Assert.Equal(new[] { "my track", "bob" }, Texts("L0"));
+			Assert.Empty(p.Errors);
+		}
+
+		[Fact]
+		public void J33_OwnLevelIsRemovedFromThePauseMenu()
+		{
+			Publish("other", "ann");
+			Publish("mine", "bob");
+			Saved("bob", "pw");
+			p.Start("menu");
+			p.Run("frames 2", "click Community", "frames 15", "button Submit", "frames 10", "button Cancel");
+			Assert.Equal("game", Scene);
+			Assert.True(p.Find("PauseCommunityMenuLogin").activeSelf);
+			p.Run("click DeleteCommLog", "click PopupRight", "frames 15");
+			Assert.DoesNotContain("mine", ServerLevels);
+			Assert.False(File.Exists(Path.Combine(srv, "lev", "mine")));
+			Assert.Equal("menu", Scene);
+			Assert.True(p.Find("SelectEditor").activeSelf);
+			Assert.Equal("other", Texts("L0")[0]);
+			Assert.Null(p.Find("L1"));
 			Assert.Empty(p.Errors);
 		}
 	}
