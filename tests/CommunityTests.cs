@@ -93,7 +93,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WrongPasswordLeavesTheMenuLoggedOut()
+		public void WrongPasswordLogsOutAndAServerOutOfReachKeepsTheSavedLogin()
 		{
 			Saved("bob", "nope");
 			p.Start("menu");
@@ -102,6 +102,12 @@ namespace Tests
 			Assert.True(p.Find("LoginButton").activeSelf);
 			Assert.StartsWith("You will not be able", p.Find("PopupText").GetComponent<Text>().text);
 			Assert.False(p.Find("SelectEditor").activeSelf);
+			server.Stop();
+			Saved("bob", "pw");
+			p.Start("menu");
+			p.Run("frames 2");
+			Assert.False(p.Find("Welcome").activeSelf);
+			Assert.Equal("bob", GB.Login);
 		}
 
 		[Fact]
