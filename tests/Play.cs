@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +21,8 @@ namespace Tests
 		public Play()
 		{
 			Host.Reset();
+			// No test reaches the real level server: without the stand-in, requests are refused on loopback.
+			HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
 			Application.persistentDataPath = Path.Combine(Data, "player");
 			Directory.CreateDirectory(Application.persistentDataPath);
 			Application.logMessageReceived += Record;
