@@ -41,7 +41,7 @@ namespace LevelServer
             probe.Stop();
             // The managed HttpListener matches prefixes by the request's host, and proxy requests name
             // the game's host, so a host-specific prefix would answer 404: a wildcard host is needed
-            // (it binds every interface; clients use ProxyUrl on 127.0.0.1).
+            // (it binds every interface, so Loop answers only this machine; clients use ProxyUrl on 127.0.0.1).
             s.listener.Prefixes.Add("http://*:" + s.Port + "/");
             s.listener.Start();
             Thread t = new Thread(s.Loop) { IsBackground = true, Name = "LevelServer" };
@@ -69,6 +69,7 @@ namespace LevelServer
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); }
                 catch (Exception) { return; }
+                if (!IPAddress.IsLoopback(ctx.Request.RemoteEndPoint.Address)) { ctx.Response.StatusCode = 403; ctx.Response.Close(); continue; }
                 ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
             }
         }
