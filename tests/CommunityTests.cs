@@ -19,11 +19,6 @@ namespace Tests
 
 		public CommunityTests()
 		{
-			StartGame.SettingsJSON = new SettingsClass();
-			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null;
-			SelectMenu.showMenu = "main";
-			SelectLevel.d_levels = new data_levels();
-			GBgame.load_level = FinishCollision.fin = GB.dead = false;
 			p = new Play();
 			srv = Path.Combine(p.Data, "server");
 			server = Example.Program.StartServer(srv);

@@ -16,8 +16,7 @@ namespace Tests
 			Play p = new Play();
 			Directory.CreateDirectory(p.Levels);
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":" + help + "}");
-			GB.LevelName = level; GBgame.load_level = false; GB.Depth = 0; GB.Grid_on = false;
-			Draw_my.object_sel.Clear(); Draw_my.tool = "select"; Draw_my.AddPoint = 0; Lean.LeanTouch.Fingers.Clear();
+			GB.LevelName = level;
 			p.Start("editor");
 			p.Run("frames 2");
 			return p;

@@ -17,8 +17,7 @@ namespace Tests
 			Play p = new Play();
 			Directory.CreateDirectory(p.Levels);
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":1}");
-			GB.LevelName = "lev"; GBgame.load_level = false; GB.Depth = 0; GB.Grid_on = false;
-			Draw_my.object_sel.Clear(); Draw_my.tool = "select"; Draw_my.AddPoint = 0; Lean.LeanTouch.Fingers.Clear(); Drag.dragging = false;
+			GB.LevelName = "lev";
 			p.Start("editor");
 			p.Run("frames 2");
 			return p;

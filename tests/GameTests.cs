@@ -36,14 +36,8 @@ namespace Tests
 		static Play Game(params objects_prop[] shapes)
 		{
 			Play p = new Play();
-			GBgame.load_level = false;
-			FinishCollision.fin = GB.dead = false;
-			GB.ads = 0;
-			GB.CameraZoom = -20f;
 			GB.Perehod = "GameEditor";
 			GB.LevelMenu = "leveleditor";
-			GB.Login = GB.LevUser = null;
-			GameUI.showMenu = "pause";
 			File.WriteAllText(Application.persistentDataPath + "/settings", "{}");
 			GB.LevelName = shapes.Length > 0 ? "t" : null;
 			Directory.CreateDirectory(p.Levels);

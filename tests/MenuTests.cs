@@ -12,16 +12,6 @@ namespace Tests
 {
 	public class MenuTests
 	{
-		/// <summary>A fresh player with the menu's statics as a new run of the game has them.</summary>
-		static Play Fresh()
-		{
-			StartGame.SettingsJSON = new SettingsClass();
-			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = null;
-			GB.CameraZoom = -20f;
-			SelectMenu.showMenu = "main";
-			SelectLevelCommunity.d_levels = new data_levels();
-			return new Play();
-		}
 		static string Unpack(string file) { return Encoding.UTF8.GetString(LZMAtools.DecompressLZMAByteArrayToByteArray(File.ReadAllBytes(file))); }
 		static string Settings { get { return Path.Combine(Application.persistentDataPath, "settings"); } }
 		static string Label(GameObject g) { return g.GetComponentInChildren<Text>().text; }
@@ -31,7 +21,7 @@ namespace Tests
 		[Fact]
 		public void J1_FirstStartInstallsTheSampleLevelAndGreets()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu");
 				p.Run("frames 1");
@@ -54,7 +44,7 @@ namespace Tests
 		[Fact]
 		public void J1_LaterStartReadsSettingsUpgradesLevelsAndSaves()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				string plain = "{\"cam_pos\":{\"x\":1.0}}";
 				byte[] packed = LZMAtools.CompressByteArrayToLZMAByteArray(Encoding.UTF8.GetBytes(plain));
@@ -79,7 +69,7 @@ namespace Tests
 		[Fact]
 		public void J2_MainMenuKeysAndButtons()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu");
 				p.Run("frames 1", "click PopupMiddle");
@@ -122,7 +112,7 @@ namespace Tests
 		[Fact]
 		public void J3_LocalLevelListMovesScrollsAndOpensALevel()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu");
 				p.Run("frames 1");
@@ -161,7 +151,7 @@ namespace Tests
 		[Fact]
 		public void J4_SelectLevelCommunityListsTheFilesAndOpensTheGame()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu-community");
 				p.Run("frames 1", "click Editor");
@@ -179,7 +169,7 @@ namespace Tests
 		[Fact]
 		public void J7_BackgroundSpritesSpawnMoveAndGoAfter20Seconds()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu");
 				p.Run("frames 1");
@@ -199,7 +189,7 @@ namespace Tests
 		[Fact]
 		public void J8_SelSceneLoadsTheSceneNamedAndOptionsAsksForAMissingOne()
 		{
-			using (Play p = Fresh())
+			using (Play p = new Play())
 			{
 				p.Start("menu");
 				p.Run("frames 1", "click Options", "frames 1");

@@ -27,6 +27,22 @@ namespace Tests
 			Directory.CreateDirectory(Application.persistentDataPath);
 			Application.logMessageReceived += Record;
 			Example.Scenes.RegisterAll();
+			Fresh();
+		}
+
+		/// <summary>The game's statics as a new run of the game has them: they outlive a scene, and so a test.</summary>
+		static void Fresh()
+		{
+			StartGame.SettingsJSON = new SettingsClass();
+			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null;
+			GB.CameraZoom = -20f; GB.Depth = 0; GB.Grid_on = GB.dead = false; GB.ads = 0;
+			GBgame.load_level = FinishCollision.fin = join.upal = false;
+			SelectMenu.showMenu = "main";
+			GameUI.showMenu = "pause";
+			SelectLevel.d_levels = new data_levels();
+			SelectLevelCommunity.d_levels = new data_levels();
+			Draw_my.object_sel.Clear(); Draw_my.tool = "select"; Draw_my.AddPoint = 0; Drag.dragging = false;
+			Lean.LeanTouch.Fingers.Clear();
 		}
 
 		void Record(string text, string stack, LogType type)

@@ -31,7 +31,7 @@ namespace UnityEngine
 			Engine.objects.Clear(); Engine.invokes.Clear(); Engine.coroutines.Clear(); Engine.delayed.Clear(); Engine.asyncOps.Clear();
 			Engine.prefabs.Clear(); Engine.pendingScene = null; Engine.quit = false;
 			Engine.activeScene = new Scene(""); SceneManager.ResetEvents(); Input.Reset();
-			Time.timeScale = 1f; Time.time = 0f; Time.frameCount = 0;
+			Time.timeScale = 1f; Time.time = 0f;
 		}
 	}
 
@@ -47,7 +47,7 @@ namespace UnityEngine
 		static int building, prefabMode, counter;
 		static List<Behaviour> pendingAwake = new List<Behaviour>();
 
-		class Timer { public MonoBehaviour owner; public string method; public float left, repeat; }
+		class Timer { public MonoBehaviour owner; public string method; public float left; }
 		internal static List<object> invokes = new List<object>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<KeyValuePair<Object, float>> delayed = new List<KeyValuePair<Object, float>>();
@@ -107,7 +107,6 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
-			Time.frameCount++;
 			Input.MouseEvents();
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Call(b, "Start"); }
@@ -194,7 +193,6 @@ namespace UnityEngine
 			List<Behaviour> awake = pendingAwake.ToList();
 			pendingAwake.Clear();
 			foreach (Behaviour b in awake) if (b && b.gameObject.activeInHierarchy) Awake(b);
-			SceneManager.RaiseLoaded(activeScene);
 		}
 
 		// ---- reflection calls ----
@@ -219,9 +217,7 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke timers ----
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) { invokes.Add(new Timer { owner = owner, method = method, left = time, repeat = repeat }); }
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(o => ((Timer)o).owner == owner && (method == null || ((Timer)o).method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(o => ((Timer)o).owner == owner && ((Timer)o).method == method); }
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time) { invokes.Add(new Timer { owner = owner, method = method, left = time }); }
 		static void StepInvokes()
 		{
 			foreach (Timer t in invokes.Cast<Timer>().ToList())
@@ -230,8 +226,7 @@ namespace UnityEngine
 				if (!t.owner) { invokes.Remove(t); continue; }
 				t.left -= Time.deltaTime;
 				if (t.left > 0f) continue;
-				if (t.repeat < 0f) invokes.Remove(t); else t.left += t.repeat;
-				if (!t.owner.isActiveAndEnabled && t.repeat >= 0f) continue;
+				invokes.Remove(t);
 				MethodInfo m = FindMethod(t.owner.GetType(), t.method, 0);
 				if (m != null) Invoke(t.owner, m, null);
 			}
@@ -245,10 +240,6 @@ namespace UnityEngine
 			Step(c);
 			return c;
 		}
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines) if (c.owner == owner && (routine == null || c.routine == routine)) c.done = true;
-		}
 		static void StepCoroutines()
 		{
 			foreach (Coroutine c in coroutines.ToList()) if (!c.done && Waited(c)) Step(c);
@@ -257,11 +248,9 @@ namespace UnityEngine
 		static bool Waited(Coroutine c)
 		{
 			object w = c.waitingOn;
-			if (w is WaitForSeconds) return Time.time >= c.waitUntil;
 			if (w is WWW) return ((WWW)w).isDone;
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return true;
 		}
 		static void Step(Coroutine c)
@@ -272,9 +261,8 @@ namespace UnityEngine
 			catch (System.Exception e) { Debug.LogException(e); more = false; }
 			if (!more) { c.done = true; return; }
 			object cur = c.routine.Current;
-			if (cur is IEnumerator && !(cur is CustomYieldInstruction)) cur = StartCoroutine(c.owner, (IEnumerator)cur);
+			if (cur is IEnumerator) cur = StartCoroutine(c.owner, (IEnumerator)cur);
 			c.waitingOn = cur;
-			if (cur is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)cur).seconds;
 		}
 
 		// ---- Instantiate ----
@@ -359,11 +347,8 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float time;
-		public static int frameCount;
-		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
-		public static float fixedTime { get { return time; } }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -376,14 +361,9 @@ namespace UnityEngine
 			Application.RaiseLog(text, type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString()); }
 		public static void LogException(System.Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
-
-	public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
 
 	public static class Application
 	{
@@ -391,14 +371,10 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return persistent; } set { persistent = value; } }
 		public static string dataPath { get { return System.AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static int targetFrameRate = -1;
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool isEditor { get { return false; } }
 		public static void Quit() { Engine.quit = true; }
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		internal static void RaiseLog(string text, LogType type) { if (logMessageReceived != null) logMessageReceived(text, "", type); }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -408,19 +384,16 @@ namespace UnityEngine
 		public static int width { get { return 1920; } }
 		public static int height { get { return 1080; } }
 		public static int sleepTimeout;
-		public static float dpi { get { return 96f; } }
 	}
 
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		internal string scene;
 		public bool isDone { get; internal set; }
@@ -436,7 +409,6 @@ namespace UnityEngine.SceneManagement
 		string sceneName;
 		internal Scene(string name) { sceneName = name; }
 		public string name { get { return sceneName; } }
-		public bool IsValid() { return !string.IsNullOrEmpty(sceneName); }
 	}
 
 	public enum LoadSceneMode { Single, Additive }
@@ -444,10 +416,8 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event UnityEngine.Events.UnityAction<Scene> sceneUnloaded;
-		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		internal static void ResetEvents() { sceneUnloaded = null; sceneLoaded = null; }
+		internal static void ResetEvents() { sceneUnloaded = null; }
 		internal static void RaiseUnloaded(Scene s) { if (sceneUnloaded != null) sceneUnloaded(s); }
-		internal static void RaiseLoaded(Scene s) { if (sceneLoaded != null) sceneLoaded(s, LoadSceneMode.Single); }
 		public static Scene GetActiveScene() { return Engine.activeScene; }
 		static bool Known(string name)
 		{
@@ -456,8 +426,6 @@ namespace UnityEngine.SceneManagement
 			return false;
 		}
 		public static void LoadScene(string name) { if (Known(name)) Engine.pendingScene = name; }
-		public static void LoadScene(string name, LoadSceneMode mode) { LoadScene(name); }
-		public static void LoadScene(int index) { LoadScene(Engine.scenes.Keys.ElementAt(index)); }
 		public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
 		{

@@ -42,14 +42,9 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, true, position, rotation); }
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, true, position, rotation); }
 
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c).ToArray();
@@ -63,21 +58,15 @@ namespace UnityEngine
 		public Transform transform { get { return owner.transform; } }
 		public new string name { get { return owner.name; } set { owner.name = value; } }
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
-		public bool CompareTag(string t) { return owner.tag == t; }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(System.Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 		public T[] GetComponentsInParent<T>() { return owner.GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return owner.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -98,48 +87,24 @@ namespace UnityEngine
 		internal override void OnClonedFrom(Object source) { base.OnClonedFrom(source); awoken = false; started = false; }
 	}
 
-	public class Coroutine : YieldInstruction
+	public class Coroutine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
 		internal bool done;
 		internal object waitingOn;
-		internal float waitUntil;
 	}
-
-	public class YieldInstruction { }
-	public class CustomYieldInstruction : IEnumerator
-	{
-		public virtual bool keepWaiting { get { return false; } }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public class MonoBehaviour : Behaviour
 	{
 		public static void print(object message) { Debug.Log(message); }
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}
 
 	public sealed class GameObject : Object
@@ -165,7 +130,6 @@ namespace UnityEngine
 		public Transform transform { get { return cachedTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public bool CompareTag(string t) { return tagName == t; }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (cachedTransform.parent == null || cachedTransform.parent.gameObject.activeInHierarchy); } }
 		public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); } }
@@ -205,9 +169,6 @@ namespace UnityEngine
 				if (type == typeof(RectTransform) && !(cachedTransform is RectTransform)) return AddNew(type);
 				return cachedTransform;
 			}
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (System.Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
 			Component c = AddNew(type);
 			Engine.ComponentAdded(c);
 			return c;
@@ -215,7 +176,6 @@ namespace UnityEngine
 
 		internal IEnumerable<Component> Live() { return components.Where(c => c); }
 		public T GetComponent<T>() { foreach (Component c in Live()) if (c is T) return (T)(object)c; return default(T); }
-		public Component GetComponent(System.Type type) { return Live().FirstOrDefault(c => type.IsInstanceOfType(c)); }
 		public Component GetComponent(string type) { return Live().FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
@@ -232,7 +192,6 @@ namespace UnityEngine
 			list.AddRange(g.Live().OfType<T>());
 			foreach (Transform child in g.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -254,8 +213,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
@@ -265,7 +222,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { Send(methodName, value, true); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Send(methodName, null, false, options == SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Send(methodName, value, true, options == SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName) { foreach (GameObject g in GetComponentsInChildren<Transform>().Select(t => t.gameObject)) g.Send(methodName, null, false, false); }
 
 		internal void Send(string methodName, object value, bool hasValue, bool require = true)
 		{
@@ -285,18 +241,7 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	[System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : System.Attribute
-	{
-		public System.Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(System.Type t) { m_Type0 = t; }
-		public RequireComponent(System.Type t, System.Type t1) { m_Type0 = t; m_Type1 = t1; }
-	}
 	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class SerializeField : System.Attribute { }
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class HideInInspector : System.Attribute { }
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class HeaderAttribute : System.Attribute { public HeaderAttribute(string h) { } }
-	[System.AttributeUsage(System.AttributeTargets.Field)] public sealed class RangeAttribute : System.Attribute { public RangeAttribute(float a, float b) { } }
 	[System.AttributeUsage(System.AttributeTargets.Class)] public sealed class ExecuteInEditMode : System.Attribute { }
-	[System.AttributeUsage(System.AttributeTargets.Class)] public sealed class DisallowMultipleComponent : System.Attribute { }
 	[System.AttributeUsage(System.AttributeTargets.Method)] public sealed class ContextMenu : System.Attribute { public ContextMenu(string itemName) { } }
 }

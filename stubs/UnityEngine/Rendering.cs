@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 
 	public class Material : Object
@@ -20,17 +19,9 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
 		public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public int renderQueue;
 		public void SetColor(string n, Color c) { props[n] = c; }
 		public Color GetColor(string n) { object v; return props.TryGetValue(n, out v) ? (Color)v : Color.white; }
-		public void SetInt(string n, int v) { props[n] = (float)v; }
-		public int GetInt(string n) { return (int)GetFloat(n); }
-		public void SetFloat(string n, float v) { props[n] = v; }
-		public float GetFloat(string n) { object v; return props.TryGetValue(n, out v) ? (float)v : 0f; }
-		public void SetTexture(string n, Texture t) { props[n] = t; }
-		public Texture GetTexture(string n) { object v; return props.TryGetValue(n, out v) ? (Texture)v : null; }
-		public bool HasProperty(string n) { return props.ContainsKey(n); }
+		public void SetInt(string n, int v) { props[n] = v; }
 	}
 
 	public class Renderer : Component
@@ -39,7 +30,6 @@ namespace UnityEngine
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public int sortingLayerID;
 		Material shared = new Material((Shader)null) { name = "Default-Material" };
 		public Material sharedMaterial { get { return shared; } set { shared = value; } }
 		public Material material
@@ -47,9 +37,6 @@ namespace UnityEngine
 			get { if (shared != null && shared.owner != this) { shared = new Material(shared) { owner = this }; } return shared; }
 			set { shared = value; if (value != null) value.owner = this; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { shared }; } set { shared = value.Length > 0 ? value[0] : null; } }
-		public bool isVisible { get { return isEnabled && gameObject.activeInHierarchy; } }
 		public virtual Bounds bounds
 		{
 			get
@@ -68,13 +55,11 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
-	}
+			}
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 		public override Bounds bounds
 		{
 			get
@@ -94,16 +79,10 @@ namespace UnityEngine
 		public float startWidth = 1f, endWidth = 1f;
 		public Color startColor = Color.white, endColor = Color.white;
 		public bool loop;
-		public int numCapVertices, numCornerVertices;
+		public int numCapVertices;
 		public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
-		public int numPositions { get { return positionCount; } set { positionCount = value; } }
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
 		public Vector3 GetPosition(int index) { return points[index]; }
-		public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
-		public int GetPositions(Vector3[] positions) { System.Array.Copy(points, positions, Mathf.Min(points.Length, positions.Length)); return points.Length; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 		public float widthMultiplier { get { return startWidth; } set { startWidth = endWidth = value; } }
 	}
 
@@ -120,9 +99,6 @@ namespace UnityEngine
 		internal MeshFilter ownerFilter;
 		public Vector2[] uv = new Vector2[0];
 		public Color[] colors = new Color[0];
-		public Color32[] colors32 = new Color32[0];
-		public Vector3[] normals = new Vector3[0];
-		public Vector4[] tangents = new Vector4[0];
 		BoneWeight[] weights = new BoneWeight[0];
 		public Matrix4x4[] bindposes = new Matrix4x4[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
@@ -139,12 +115,9 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; colors = new Color[0]; normals = new Vector3[0]; weights = new BoneWeight[0]; }
-		public void RecalculateNormals() { normals = verts.Select(v => Vector3.back).ToArray(); }
+		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; colors = new Color[0]; weights = new BoneWeight[0]; }
+		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
-		public void SetTriangles(int[] t, int submesh) { triangles = t; }
-		public int[] GetTriangles(int submesh) { return triangles; }
-		public void MarkDynamic() { }
 	}
 
 	public class MeshFilter : Component
@@ -164,15 +137,11 @@ namespace UnityEngine
 	}
 
 	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32, RGB565 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture
@@ -187,11 +156,7 @@ namespace UnityEngine
 		}
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
-		public void SetPixels(Color[] c) { pixels = c.Select(p => (Color32)p).ToArray(); }
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void Apply() { }
-		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
 
 		/// <summary>Copies the active render target; nothing is drawn, so it holds the camera's background colour.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -211,7 +176,6 @@ namespace UnityEngine
 			foreach (Color32 p in pixels) { b.Add(p.r); b.Add(p.g); b.Add(p.b); b.Add(p.a); }
 			return b.ToArray();
 		}
-		public byte[] EncodeToPNG() { return EncodeToJPG(); }
 
 		/// <summary>Reads this stand-in's format, or the size of a PNG (its pixels stay blank).</summary>
 		public bool LoadImage(byte[] data)
@@ -241,7 +205,6 @@ namespace UnityEngine
 		public static RenderTexture active;
 		internal Color clearColor = Color.black;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-		public void Release() { }
 	}
 
 	public class Sprite : Object
@@ -251,30 +214,20 @@ namespace UnityEngine
 		public Vector2 pivot { get; private set; }
 		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
-
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>An orthographic camera over the fixed 1920x1080 Screen, looking along its forward axis.</summary>
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 		public RenderTexture targetTexture;
-		public int cullingMask = -1;
 		public float depth;
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
 		public static Camera[] allCameras { get { return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c && c.enabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -288,9 +241,6 @@ namespace UnityEngine
 			float k = UnitsPerPixel;
 			return new Vector3(Vector3.Dot(d, transform.right) / k + Screen.width / 2f, Vector3.Dot(d, transform.up) / k + Screen.height / 2f, Vector3.Dot(d, transform.forward));
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-		public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
 		/// <summary>Draws nothing; the target texture only takes the background colour.</summary>
 		public void Render() { if (targetTexture != null) targetTexture.clearColor = backgroundColor; }
@@ -301,7 +251,5 @@ namespace UnityEngine
 		public static Color color;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
 	}
 }

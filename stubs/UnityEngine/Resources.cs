@@ -24,7 +24,6 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object { }
 	public class AudioClip : Object { public float length; }
-	public class Font : Object { }
 
 	public static class Resources
 	{
@@ -59,7 +58,6 @@ namespace UnityEngine
 				}
 			return null;
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public static class JsonUtility
@@ -103,7 +101,6 @@ namespace UnityEngine
 	{
 		internal MultipartFormDataContent content = new MultipartFormDataContent();
 		public void AddField(string fieldName, string value) { content.Add(new StringContent(value ?? ""), fieldName); }
-		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, fieldName, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
@@ -165,7 +162,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public void LoadImageIntoTexture(Texture2D t) { t.LoadImage(bytes); }
 		public void Dispose() { }
 	}
 }
