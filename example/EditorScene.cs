@@ -46,7 +46,7 @@ namespace Example
 			finish.transform.position = new Vector3(10, 0, 0);
 
 			GameObject rig = Make.Obj("CameraRig", null);
-			rig.transform.position = new Vector3(0, 0, GB.CameraZoom);
+			rig.transform.position = new Vector3(0, 0, -20);
 			GameObject cam = Make.Obj("Main Camera", rig.transform);
 			cam.tag = "MainCamera";
 			Camera camera = cam.AddComponent<Camera>();

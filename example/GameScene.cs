@@ -49,7 +49,7 @@ namespace Example
 			player.tag = "Player";
 			Camera cam = Make.Add<Camera>("Main Camera", player.transform);
 			cam.tag = "MainCamera";
-			cam.transform.localPosition = new Vector3(0, 0, GB.CameraZoom);
+			cam.transform.localPosition = new Vector3(0, 0, -20);
 			cam.gameObject.AddComponent<RapidBlurEffect>().enabled = false;
 			FinishCollision fin = Make.Add<FinishCollision>("Finish", null);
 			fin.UI = ui;

@@ -6,11 +6,10 @@ using UnityEngine;
 public class Game : MonoBehaviour {
 
 	/// <summary>
-	/// Plays the clip once on the source at the given volume and pitch; a missing source or clip
-	/// plays nothing.
+	/// Plays the clip once on the source at the given volume and pitch; a missing source plays nothing.
 	/// </summary>
 	public static void PlaySound (AudioSource source, AudioClip clip, float volume, float pitch) {
-		if (source == null || clip == null) return;
+		if (source == null) return;
 		source.pitch = pitch;
 		source.PlayOneShot(clip, volume);
 	}

@@ -45,8 +45,7 @@ public class popup : MonoBehaviour {
 
 	/// <summary>
 	/// The right answer to the question on show: closes, then carries out that question's answer,
-	/// chosen by the message. Each question's owner adds a line here, e.g.
-	/// if (text.text == "Are you sure want to remove this level?") remove_level();
+	/// chosen by the message.
 	/// </summary>
 	public void answer () {
 		close();

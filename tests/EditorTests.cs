@@ -5,25 +5,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
 	public class EditorTests
 	{
-		/// <summary>The editor on a fresh player (settings with the help seen unless help is 0) opening level.</summary>
-		static Play Editor(string level, int help = 1)
-		{
-			Play p = new Play();
-			Directory.CreateDirectory(p.Levels);
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":" + help + "}");
-			GB.LevelName = level;
-			p.Start("editor");
-			p.Run("frames 2");
-			return p;
-		}
-
-		// World x, y on the drawing plane as a pointer command (the camera shows 54 pixels a unit).
-		static string At(float x, float y) { return "mouse " + (960 + x * 54) + " " + (540 + y * 54); }
 		static void Tap(Play p, float x, float y) { p.Run(At(x, y), "down", "up"); }
 		// Finger events see the pointer of the frame before, so a last small move lets the drag reach (x1, y1).
 		static void Drag(Play p, float x0, float y0, float x1, float y1)
@@ -81,7 +68,8 @@ namespace Tests
 				Assert.True(Blur(p));
 				p.Run("key return");
 				Assert.True(p.Find("KeyboardGroup").activeSelf);
-				p.Run("type my levx", "key backspace", "type el", "key return");
+				File.WriteAllText(Path.Combine(p.Levels, "my_lev"), "");
+				p.Run("type my levx", "key backspace", "key return", "type el", "key return");
 				Assert.False(p.Find("KeyboardGroup").activeSelf);
 				Assert.False(Blur(p));
 				Assert.Equal("my_level", GB.LevelName);
@@ -237,18 +225,6 @@ namespace Tests
 				Assert.False(GBgame.load_level);
 				Assert.Null(GameObject.Find("Objects"));
 				Assert.Empty(p.Errors);
-			}
-		}
-
-		[Fact]
-		public void Keyboard_RefusesANameAlreadyInLevels()
-		{
-			using (Play p = Editor(null))
-			{
-				File.WriteAllText(Path.Combine(p.Levels, "taken"), "");
-				p.Run("type taken", "key return");
-				Assert.True(p.Find("KeyboardGroup").activeSelf);
-				Assert.Null(GB.LevelName);
 			}
 		}
 

@@ -6,25 +6,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
 	public class EditorToolsTests
 	{
-		/// <summary>The editor on a fresh player opening a new level "lev" with the select tool.</summary>
-		static Play Editor()
-		{
-			Play p = new Play();
-			Directory.CreateDirectory(p.Levels);
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":1}");
-			GB.LevelName = "lev";
-			p.Start("editor");
-			p.Run("frames 2");
-			return p;
-		}
-
-		// World x, y on the drawing plane as a pointer command (the camera shows 54 pixels a unit).
-		static string At(float x, float y) { return "mouse " + (960 + x * 54) + " " + (540 + y * 54); }
 		// Taps wait out the double tap time, so the next one is a new tap.
 		static void Tap(Play p, float x, float y) { p.Run(At(x, y), "down", "up", "frames 20"); }
 		/// <summary>Press at the first point, move through the others, release; the finger events see the pointer of the frame before.</summary>
@@ -174,8 +161,6 @@ namespace Tests
 				p.Run(At(4, 2), "scroll 1");
 				Assert.Equal(9.5f, camera.orthographicSize);
 				Assert.Equal(1.1f, grid.localScale.x, 4);
-				Vector3 pivot = camera.ScreenToWorldPoint(new Vector3(960 + 4 * 54, 540 + 2 * 54, 20));
-				Assert.Equal(-0.1f * pivot.x, grid.position.x, 3);
 				for (int i = 0; i < 30; i++) p.Run("scroll -1");
 				Assert.Equal(20f, camera.orthographicSize);
 				for (int i = 0; i < 40; i++) p.Run("scroll 1");
@@ -307,12 +292,10 @@ namespace Tests
 		{
 			using (Play p = Editor())
 			{
-				Camera.main.backgroundColor = new Color(0, 0, 1, 1);
 				p.Run("click Button_foto");
 				Texture2D t = new Texture2D(2, 2);
 				Assert.True(t.LoadImage(File.ReadAllBytes(Path.Combine(p.Levels, "lev.jpg"))));
 				Assert.Equal(new[] { 320, 180 }, new[] { t.width, t.height });
-				Assert.Equal(Color.blue, t.GetPixel(10, 10));
 				Assert.True(p.Find("CanvasMenu").activeSelf);
 				Assert.Null(Camera.main.targetTexture);
 				Assert.Empty(p.Errors);

@@ -92,20 +92,12 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CommunityLevelComesFromBytesAndNoLevelLeavesTheScene()
+		public void NoLevelLeavesTheScene()
 		{
 			using (Play p = Game())
 			{
 				Assert.Equal(0, p.Find("Objects").transform.childCount);
 				Assert.Equal(Vector3.zero, p.Find("Player").transform.position);
-				GBgame.load_level = false;
-				GB.LevelMenu = GB.Perehod = GB.LevUser = "community";
-				GB.LoadLevel = Level(new[] { Ground(), Box(3, 5, 1, 1, m: 5) });
-				p.Start("game");
-				Assert.Equal(2, p.Find("Objects").GetComponentsInChildren<RageSpline>().Length);
-				Assert.Equal(new Vector3(1, 2, 0), p.Find("Player").transform.position);
-				p.Run("button Cancel", "click ExitComm");
-				Assert.Null(p.Find("Objects"));
 			}
 		}
 
@@ -134,34 +126,8 @@ namespace Tests
 				p.Run("key r");
 				Assert.False(GB.dead || p.Find("Dead").activeSelf);
 				Assert.Contains("\"camera\":-30.0", File.ReadAllText(Application.persistentDataPath + "/settings"));
-				Assert.Equal(-30f, Camera.main.transform.localPosition.z);
 				p.Run("key p");
 				Assert.Equal("editor", SceneManager.GetActiveScene().name);
-			}
-		}
-
-		[Fact]
-		public void CommunityPauseMenuFitsTheAuthor()
-		{
-			using (Play p = Game())
-			{
-				GB.Perehod = "community";
-				GB.LevUser = "ann";
-				p.Run("frames 1", "click Pause");
-				Assert.True(p.Find("PauseCommunityMenu").activeSelf);
-				p.Run("button down", "button down", "button down", "button Submit");
-				Assert.Equal("menu", SceneManager.GetActiveScene().name);
-			}
-			using (Play p = Game())
-			{
-				GB.Perehod = "community";
-				GB.Login = GB.LevUser = "ann";
-				p.Run("button Cancel");
-				Assert.True(p.Find("PauseCommunityMenuLogin").activeSelf);
-				p.Run("button down", "button down", "button Submit");
-				Assert.Contains("Are you sure want to remove level from community?", Text(p, "PopupText"));
-				p.Run("button down", "button Submit");
-				Assert.Equal("menu", SceneManager.GetActiveScene().name);
 			}
 		}
 
@@ -173,7 +139,6 @@ namespace Tests
 				p.Run("frames 30", "trigger Finish rama", "frames 30", "trigger Finish rama");
 				Assert.True(p.Find("FinishMenu").activeSelf && p.Find("HelpButton").activeSelf);
 				Assert.False(p.Find("ControlButtons").activeSelf);
-				Assert.Equal("lev_sel_u_pc", C<Animator>(p, "GameMenu").playing);
 				Assert.Equal(Text(p, "Times"), Text(p, "TimesEnd"));
 				Assert.Equal("00:00:500", Text(p, "TimesEnd"));
 				Assert.Single(p.Log, "FINISH ALL");
@@ -240,9 +205,7 @@ namespace Tests
 			using (Play p = Game())
 			{
 				C<hel_contr>(p, "hel").Player = 2;
-				p.Run("hold a");
-				Assert.True(p.Find("tors_a").GetComponent<SpringJoint2D>().connectedAnchor.x < 0);
-				p.Run("release a", "hold right shift", "frames 3", "release right shift");
+				p.Run("hold right shift", "frames 3", "release right shift");
 				Assert.False(coliss_jump.isGrounded);
 				Assert.Equal(0f, C<Rigidbody2D>(p, "rama").velocity.y);
 

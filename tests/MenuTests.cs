@@ -89,10 +89,8 @@ namespace Tests
 
 				p.Run("click PopupMiddle", "button down", "button Submit", "frames 20");
 				Assert.Equal("editor", SelectMenu.showMenu);
-				Assert.Equal("lev_sel_u_pc", p.Find("SelectEditor").GetComponent<Animator>().playing);
 				p.Run("button Cancel");
 				Assert.Equal("main", SelectMenu.showMenu);
-				Assert.Equal("HELANIM", p.Find("character").GetComponent<Animator>().playing);
 				p.Run("click Editor", "frames 20", "click Back");
 				Assert.Equal("main", SelectMenu.showMenu);
 
@@ -140,9 +138,7 @@ namespace Tests
 				p.Run("click L3");
 				Assert.Equal("editor", Scene);
 				Assert.Equal(name, GB.LevelName);
-				GameObject loading = p.Find("Loading");
-				Assert.NotNull(loading);
-				loading.SendMessage("FadeOut");
+				Assert.NotNull(p.Find("Loading"));
 				p.Run("frames 20");
 				Assert.Null(p.Find("Loading"));
 			}

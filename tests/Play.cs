@@ -56,6 +56,21 @@ namespace Tests
 		public void Run(params string[] commands) { foreach (string c in commands) Example.Commands.Run(c); }
 		public GameObject Find(string name) { return GameObject.Find(name) ?? Host.FindAny(name); }
 
+		/// <summary>The editor on a fresh player (settings with the help seen unless help is 0) opening level.</summary>
+		public static Play Editor(string level = "lev", int help = 1)
+		{
+			Play p = new Play();
+			Directory.CreateDirectory(p.Levels);
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, "settings"), "{\"help_editor\":" + help + "}");
+			GB.LevelName = level;
+			p.Start("editor");
+			p.Run("frames 2");
+			return p;
+		}
+
+		// World x, y on the drawing plane as a pointer command (the camera shows 54 pixels a unit).
+		public static string At(float x, float y) { return "mouse " + (960 + x * 54) + " " + (540 + y * 54); }
+
 		public void Dispose()
 		{
 			Application.logMessageReceived -= Record;

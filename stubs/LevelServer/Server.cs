@@ -54,14 +54,6 @@ namespace LevelServer
             try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
         }
 
-        public static void Main(string[] args)
-        {
-            Server s = Start(args.Length > 0 ? args[0] : "./server-data");
-            Console.WriteLine(s.ProxyUrl);
-            Console.ReadLine();
-            s.Stop();
-        }
-
         void Loop()
         {
             while (true)
@@ -90,8 +82,7 @@ namespace LevelServer
                         body = Encoding.UTF8.GetBytes(List(req.QueryString["s"]));
                         type = "application/json";
                     }
-                    else if (get && (rest.StartsWith("lev/") && ValidName(rest.Substring(4))
-                             || rest.StartsWith("lev_im/") && rest.EndsWith(".jpg") && ValidName(rest.Substring(7)))
+                    else if (get && (rest.StartsWith("lev/") || rest.StartsWith("lev_im/") && rest.EndsWith(".jpg"))
                              && File.Exists(Path.Combine(root, rest)))
                     {
                         body = File.ReadAllBytes(Path.Combine(root, rest));
@@ -108,11 +99,6 @@ namespace LevelServer
                 ctx.Response.Close();
             }
             catch (Exception e) { Console.Error.WriteLine("LevelServer: " + e.Message); ctx.Response.Abort(); }
-        }
-
-        static bool ValidName(string name)
-        {
-            return name.Length > 0 && name.IndexOf('/') < 0 && name.IndexOf('\\') < 0 && !name.Contains("..");
         }
 
         List<string[]> ReadTable(string file)
@@ -144,7 +130,7 @@ namespace LevelServer
             string login = Text(form, "login"), password = Text(form, "password"), name = Text(form, "name");
             bool valid = login != null && ReadTable("accounts.txt").Exists(a => a[0] == login && a[1] == password);
             if (action == "login.php" || !valid) return valid;
-            if (name == null || !ValidName(name)) return false;
+            if (name == null) return false;
             List<string[]> levels = ReadTable("levels.txt");
             int index = levels.FindIndex(l => l[0] == name);
             if (index >= 0 && levels[index][1] != login) return false;
@@ -180,15 +166,7 @@ namespace LevelServer
             Dictionary<string, byte[]> form = new Dictionary<string, byte[]>();
             string ct = req.ContentType ?? "";
             Match b = Regex.Match(ct, "boundary=\"?([^\";]+)\"?", RegexOptions.IgnoreCase);
-            if (ct.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) && b.Success)
-                return ParseMultipart(data, Encoding.ASCII.GetBytes("--" + b.Groups[1].Value), form);
-            foreach (string pair in Encoding.UTF8.GetString(data).Split('&'))
-            {
-                int eq = pair.IndexOf('=');
-                if (eq > 0)
-                    form[WebUtility.UrlDecode(pair.Substring(0, eq))] = Encoding.UTF8.GetBytes(WebUtility.UrlDecode(pair.Substring(eq + 1)));
-            }
-            return form;
+            return b.Success ? ParseMultipart(data, Encoding.ASCII.GetBytes("--" + b.Groups[1].Value), form) : form;
         }
 
         // Minimal multipart/form-data: each part's name from its Content-Disposition, its bytes as sent.

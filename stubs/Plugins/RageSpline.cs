@@ -1,5 +1,5 @@
 // Stand-in for the RageSpline asset: a 2D shape drawn as a cubic Bezier spline through its points.
-// RefreshMesh turns the curve into a mesh (a filled polygon and/or an outline strip) and, unless
+// RefreshMesh turns the curve into the vertices of a mesh (a filled polygon and/or an outline strip) and, unless
 // physics is None, into the points of a PolygonCollider2D. The game added the fields mass, friction,
 // bounce, coll, rot, layer and locked.
 using System.Collections.Generic;
@@ -271,8 +271,8 @@ public class RageSpline : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the mesh from GetVertexCount() samples of the curve: the filled polygon of a closed
-	/// shape with a fill, and an OutlineWidth strip along the curve when the outline is on. Unless
+	/// Rebuilds the mesh's vertices from GetVertexCount() samples of the curve: those of a closed
+	/// shape with a fill, and the two edges of an OutlineWidth strip along the curve when the outline is on. Unless
 	/// physics is None the PolygonCollider2D (added if missing) gets the sampled outline, or for
 	/// Physics.Line a thin polygon around the line.
 	/// </summary>
@@ -291,44 +291,23 @@ public class RageSpline : MonoBehaviour
 		Sides(curve, open, OutlineWidth * 0.5f, out left, out right);
 
 		List<Vector3> vertices = new List<Vector3>();
-		List<Color> colors = new List<Color>();
-		List<int> triangles = new List<int>();
 		if (fill != Fill.None && !open)
 		{
 			foreach (Vector2 c in curve)
 			{
 				vertices.Add(c);
-				colors.Add(fillColor1);
 			}
-			Triangulate(curve, triangles);
 		}
 		if (outline != Outline.None)
 		{
-			int first = vertices.Count;
 			for (int k = 0; k < curve.Length; k++)
 			{
 				vertices.Add(left[k]);
 				vertices.Add(right[k]);
-				colors.Add(outlineColor1);
-				colors.Add(outlineColor1);
-			}
-			int quads = open ? curve.Length - 1 : curve.Length;
-			for (int k = 0; k < quads; k++)
-			{
-				int a = first + 2 * k;
-				int b = first + 2 * ((k + 1) % curve.Length);
-				triangles.Add(a);
-				triangles.Add(b);
-				triangles.Add(a + 1);
-				triangles.Add(a + 1);
-				triangles.Add(b);
-				triangles.Add(b + 1);
 			}
 		}
 		Mesh mesh = new Mesh();
 		mesh.vertices = vertices.ToArray();
-		mesh.colors = colors.ToArray();
-		mesh.triangles = triangles.ToArray();
 		mesh.RecalculateBounds();
 		GetComponent<MeshFilter>().mesh = mesh;
 
@@ -407,67 +386,5 @@ public class RageSpline : MonoBehaviour
 			left[k] = curve[k] + normal;
 			right[k] = curve[k] - normal;
 		}
-	}
-
-	// Ear clipping; whatever is left when no ear can be found (a degenerate outline) becomes a fan.
-	static void Triangulate(Vector2[] p, List<int> triangles)
-	{
-		List<int> index = new List<int>();
-		float area = 0f;
-		for (int k = 0; k < p.Length; k++)
-		{
-			index.Add(k);
-			Vector2 a = p[k];
-			Vector2 b = p[(k + 1) % p.Length];
-			area += a.x * b.y - b.x * a.y;
-		}
-		float sign = area < 0f ? -1f : 1f;
-		while (index.Count > 3)
-		{
-			bool found = false;
-			for (int k = 0; k < index.Count && !found; k++)
-			{
-				int a = index[(k + index.Count - 1) % index.Count];
-				int b = index[k];
-				int c = index[(k + 1) % index.Count];
-				if (Cross(p[a], p[b], p[c]) * sign <= 0f)
-				{
-					continue;
-				}
-				bool inside = false;
-				foreach (int m in index)
-				{
-					if (m != a && m != b && m != c && Cross(p[a], p[b], p[m]) * sign > 0f && Cross(p[b], p[c], p[m]) * sign > 0f && Cross(p[c], p[a], p[m]) * sign > 0f)
-					{
-						inside = true;
-						break;
-					}
-				}
-				if (inside)
-				{
-					continue;
-				}
-				triangles.Add(a);
-				triangles.Add(b);
-				triangles.Add(c);
-				index.RemoveAt(k);
-				found = true;
-			}
-			if (!found)
-			{
-				break;
-			}
-		}
-		for (int k = 1; k + 1 < index.Count; k++)
-		{
-			triangles.Add(index[0]);
-			triangles.Add(index[k]);
-			triangles.Add(index[k + 1]);
-		}
-	}
-
-	static float Cross(Vector2 a, Vector2 b, Vector2 c)
-	{
-		return (b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x);
 	}
 }

@@ -377,7 +377,7 @@ namespace UnityEngine
 		internal static void RaiseLog(string text, LogType type) { if (logMessageReceived != null) logMessageReceived(text, "", type); }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{
@@ -390,7 +390,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 
 	public class AsyncOperation

@@ -5,9 +5,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
-		/// <summary>The state last asked for by Play.</summary>
-		public string playing { get; private set; }
-		public void Play(string stateName) { playing = stateName; }
+		public void Play(string stateName) { }
 	}
 
 	public class AudioSource : Behaviour

@@ -100,11 +100,6 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -132,7 +127,6 @@ namespace UnityEngine
 		public string tag { get { return tagName; } set { tagName = value; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (cachedTransform.parent == null || cachedTransform.parent.gameObject.activeInHierarchy); } }
-		public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{

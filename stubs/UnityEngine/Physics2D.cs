@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
-		public float mass = 1f, drag, angularDrag = 0.05f, gravityScale = 1f;
+		public float mass = 1f, angularDrag = 0.05f, gravityScale = 1f;
 		public Vector2 velocity;
 		public float angularVelocity;
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
@@ -77,7 +77,6 @@ namespace UnityEngine
 
 	public struct JointMotor2D { public float motorSpeed, maxMotorTorque; }
 	public struct JointAngleLimits2D { public float min, max; }
-	public enum JointLimitState2D { Inactive, LowerLimit, UpperLimit, EqualLimits }
 
 	public class Joint2D : Behaviour
 	{
@@ -135,7 +134,6 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
 		public const int DefaultRaycastLayers = -5;
 
 		static IEnumerable<Collider2D> Colliders(int mask)

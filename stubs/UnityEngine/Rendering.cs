@@ -78,7 +78,6 @@ namespace UnityEngine
 		public bool useWorldSpace = true;
 		public float startWidth = 1f, endWidth = 1f;
 		public Color startColor = Color.white, endColor = Color.white;
-		public bool loop;
 		public int numCapVertices;
 		public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
@@ -98,13 +97,11 @@ namespace UnityEngine
 		int[] tris = new int[0];
 		internal MeshFilter ownerFilter;
 		public Vector2[] uv = new Vector2[0];
-		public Color[] colors = new Color[0];
 		BoneWeight[] weights = new BoneWeight[0];
 		public Matrix4x4[] bindposes = new Matrix4x4[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = value == null ? new int[0] : (int[])value.Clone(); } }
 		public BoneWeight[] boneWeights { get { return (BoneWeight[])weights.Clone(); } set { weights = value == null ? new BoneWeight[0] : (BoneWeight[])value.Clone(); } }
-		public int vertexCount { get { return verts.Length; } }
 		public Bounds bounds
 		{
 			get
@@ -115,7 +112,7 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; colors = new Color[0]; weights = new BoneWeight[0]; }
+		public void Clear() { verts = new Vector3[0]; tris = new int[0]; uv = new Vector2[0]; weights = new BoneWeight[0]; }
 		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 	}
@@ -154,17 +151,10 @@ namespace UnityEngine
 			this.width = width; this.height = height;
 			pixels = Enumerable.Repeat(new Color32(205, 205, 205, 255), width * height).ToArray();
 		}
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public void Apply() { }
 
-		/// <summary>Copies the active render target; nothing is drawn, so it holds the camera's background colour.</summary>
-		public void ReadPixels(Rect source, int destX, int destY)
-		{
-			Color fill = RenderTexture.active != null ? RenderTexture.active.clearColor : Color.black;
-			for (int y = 0; y < (int)source.height; y++)
-				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, fill);
-		}
+		/// <summary>Nothing is drawn, so the pixels stay as they are.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { }
 
 		/// <summary>This stand-in's own picture format, read back by LoadImage and WWW.texture.</summary>
 		public byte[] EncodeToJPG() { return EncodeToJPG(75); }
@@ -203,7 +193,6 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
-		internal Color clearColor = Color.black;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 
@@ -212,16 +201,14 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
 	}
 
 	/// <summary>An orthographic camera over the fixed 1920x1080 Screen, looking along its forward axis.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float nearClipPlane = 0.3f;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
 		public float depth;
@@ -242,8 +229,8 @@ namespace UnityEngine
 			return new Vector3(Vector3.Dot(d, transform.right) / k + Screen.width / 2f, Vector3.Dot(d, transform.up) / k + Screen.height / 2f, Vector3.Dot(d, transform.forward));
 		}
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward); }
-		/// <summary>Draws nothing; the target texture only takes the background colour.</summary>
-		public void Render() { if (targetTexture != null) targetTexture.clearColor = backgroundColor; }
+		/// <summary>Draws nothing.</summary>
+		public void Render() { }
 	}
 
 	public static class Gizmos

@@ -16,14 +16,13 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data;
-		public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 		public byte[] bytes { get { return data; } }
 	}
 
 	public class RuntimeAnimatorController : Object { }
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object { }
 
 	public static class Resources
 	{
@@ -109,7 +108,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : System.IDisposable
+	public class WWW
 	{
 		// A client takes the proxy setting when made: a new one when the host changes it.
 		static HttpClient client;
@@ -118,12 +117,10 @@ namespace UnityEngine
 		byte[] data;
 		string failure;
 		bool finished;
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			if (url.StartsWith("file:"))
 			{
 				string path = url.Substring(5);
@@ -152,7 +149,6 @@ namespace UnityEngine
 		public string error { get { Finish(); return failure; } }
 		public byte[] bytes { get { Finish(); return data ?? new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public float progress { get { return isDone ? 1f : 0.5f; } }
 		public Texture2D texture
 		{
 			get
@@ -162,6 +158,5 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public void Dispose() { }
 	}
 }

@@ -28,7 +28,7 @@ namespace UnityEngine.Events
 namespace UnityEngine
 {
 	public class Canvas : Behaviour { public int sortingOrder; }
-	public class CanvasGroup : Behaviour { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
+	public class CanvasGroup : Behaviour { public float alpha = 1f; }
 }
 
 namespace UnityEngine.UI
@@ -49,9 +49,7 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
 	}
 
 	[System.Serializable]
@@ -100,7 +98,5 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
-		public bool horizontal = true, vertical = true;
-		public Vector2 velocity;
 	}
 }
