@@ -39,6 +39,12 @@ namespace Example
 					Host.Frame();
 					break;
 				case "type": Input.inputString = arg; Host.Frame(); break;
+				case "fill":
+					string[] f = arg.Split(new[] { ' ' }, 2);
+					InputField field = Active<InputField>(f[0]);
+					if (field == null) Console.WriteLine("no active field " + f[0]); else field.text = f.Length > 1 ? f[1] : "";
+					Host.Frame();
+					break;
 				case "mouse": Input.mousePosition = new Vector3(F(a[0]), F(a[1]), 0); Host.Frame(); break;
 				case "down": Input.HostMouse(0, true); Host.Frame(); break;
 				case "up": Input.HostMouse(0, false); Host.Frame(); break;

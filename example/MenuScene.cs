@@ -53,7 +53,10 @@ namespace Example
 			menu.AddComponent<login>().fields = new[] { Field("LoginName", sm.Login), Field("LoginPassword", sm.Login),
 				Field("RegisterName", sm.Register), Field("RegisterPassword", sm.Register) };
 			foreach (GameObject panel in new[] { sm.Login, sm.Register })
+			{
 				Make.Button(panel.name + "Close", panel.transform, () => { panel.SetActive(false); sm.Delete_blur(); });
+				Make.Button(panel.name + "Send", panel.transform, menu.GetComponent<login>().Send);
+			}
 
 			sm.SelectEditor = Make.Ui("SelectEditor", canvas);
 			sm.SelectEditor.AddComponent<Animator>();

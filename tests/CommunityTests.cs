@@ -62,7 +62,7 @@ namespace Tests
 		static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 		[Fact]
-		public void J6_SavedLoginSignsInAndLogoutClearsIt()
+		public void J6_SavedLoginSignsInLogoutClearsItAndThePanelsSignInAndRegister()
 		{
 			Saved("bob", "pw");
 			p.Start("menu");
@@ -84,6 +84,16 @@ namespace Tests
 				p.Run("click " + panel + "Close");
 				Assert.False(p.Find(panel).activeSelf || blur.enabled);
 			}
+			p.Run("click CreateAccount", "fill RegisterName ann", "fill RegisterPassword x", "click RegisterSend", "frames 2");
+			Assert.True(p.Find("Register").activeSelf && blur.enabled && !p.Find("Welcome").activeSelf);
+			p.Run("fill RegisterName cy", "click RegisterSend", "frames 2");
+			Assert.False(p.Find("Register").activeSelf || blur.enabled);
+			Assert.Equal("cy", p.Find("Welcome").GetComponent<Text>().text);
+			Assert.Contains("\"login\":\"cy\",\"password\":\"x\"", File.ReadAllText(Path.Combine(Application.persistentDataPath, "settings")));
+			Assert.EndsWith("ann\tpa\ncy\tx\n", File.ReadAllText(Path.Combine(srv, "accounts.txt")));
+			p.Run("click Log", "click LoginButton", "fill LoginName bob", "fill LoginPassword pw", "click LoginSend", "frames 2");
+			Assert.False(p.Find("Login").activeSelf || blur.enabled);
+			Assert.Equal("bob", p.Find("Welcome").GetComponent<Text>().text);
 			Assert.Empty(p.Errors);
 		}
 

@@ -97,7 +97,7 @@ namespace LevelServer
                         body = File.ReadAllBytes(Path.Combine(root, rest));
                         type = rest.EndsWith(".jpg") ? "image/jpeg" : "application/octet-stream";
                     }
-                    else if (req.HttpMethod == "POST" && (rest == "login.php" || rest == "upload.php" || rest == "delete.php"))
+                    else if (req.HttpMethod == "POST" && (rest == "login.php" || rest == "register.php" || rest == "upload.php" || rest == "delete.php"))
                         body = Encoding.UTF8.GetBytes(Post(rest, ReadForm(req)) ? "ok" : "error");
                 }
                 ctx.Response.StatusCode = body == null ? 404 : 200;
@@ -142,6 +142,12 @@ namespace LevelServer
         bool Post(string action, Dictionary<string, byte[]> form)
         {
             string login = Text(form, "login"), password = Text(form, "password"), name = Text(form, "name");
+            if (action == "register.php")
+            {
+                if (string.IsNullOrEmpty(login) || ReadTable("accounts.txt").Exists(a => a[0] == login)) return false;
+                File.AppendAllText(Path.Combine(root, "accounts.txt"), login + "\t" + password + "\n");
+                return true;
+            }
             bool valid = login != null && ReadTable("accounts.txt").Exists(a => a[0] == login && a[1] == password);
             if (action == "login.php" || !valid) return valid;
             if (name == null || !ValidName(name)) return false;
