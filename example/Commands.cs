@@ -43,7 +43,10 @@ namespace Example
 				case "down": Input.HostMouse(0, true); Host.Frame(); break;
 				case "up": Input.HostMouse(0, false); Host.Frame(); break;
 				case "scroll": Input.HostScroll(F(arg)); Host.Frame(); break;
-				case "trigger": Trigger(a[0], a[1]); Host.Frame(); break;
+				case "trigger": Contact("OnTriggerEnter2D", a[0], a[1]); Host.Frame(); break;
+				case "collide": Contact("OnCollisionStay2D", a[0], a[1]); Host.Frame(); break;
+				case "uncollide": Contact("OnCollisionExit2D", a[0], a[1]); Host.Frame(); break;
+				case "particles": Contact("OnParticleCollision", a[0], a[1]); Host.Frame(); break;
 				case "force":
 					GameObject j = GameObject.Find(a[0]);
 					if (j == null) Console.WriteLine("no object " + a[0]); else j.GetComponent<HingeJoint2D>().reactionForce = new Vector2(F(a[1]), 0);
@@ -60,12 +63,17 @@ namespace Example
 			return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
 		}
 
-		/// <summary>B's collider enters A's trigger: A's scripts get OnTriggerEnter2D.</summary>
-		public static void Trigger(string a, string b)
+		/// <summary>A's scripts get the message about B: B's collider enters A's trigger (OnTriggerEnter2D),
+		/// touches A (OnCollisionStay2D) or stops touching it (OnCollisionExit2D); A's particles hit B
+		/// (OnParticleCollision).</summary>
+		public static void Contact(string message, string a, string b)
 		{
 			GameObject ga = GameObject.Find(a), gb = GameObject.Find(b);
 			if (ga == null || gb == null) { Console.WriteLine("no object " + (ga == null ? a : b)); return; }
-			ga.SendMessage("OnTriggerEnter2D", gb.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+			Collider2D c = gb.GetComponent<Collider2D>();
+			if (c == null && message != "OnParticleCollision") { Console.WriteLine("no collider " + b); return; }
+			object arg = message == "OnParticleCollision" ? gb : message == "OnTriggerEnter2D" ? c : (object)new Collision2D { collider = c };
+			ga.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static string Show(string name)

@@ -3,8 +3,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Scrolls the level list's page container (its ScrollRect's content). The lists set the page
-/// height and offset; StartPage puts the container on startingPage, and while _lerp is set the
-/// container glides to _lerpTo and _lerp is cleared on arrival.
+/// height and offset; StartPage lays out the pages (page i at i heights below the first) and puts
+/// the container on startingPage, and while _lerp is set the container glides to _lerpTo and _lerp
+/// is cleared on arrival.
 /// </summary>
 public class ScrollSnapRect : MonoBehaviour {
 
@@ -27,6 +28,7 @@ public class ScrollSnapRect : MonoBehaviour {
 	/// </summary>
 	void StartPage () {
 		_lerp = false;
+		for (int i = 0; i < _container.childCount; i++) _container.GetChild(i).localPosition = new Vector3(0, -i * height, 0);
 		_container.anchoredPosition = new Vector2(0, offsetY - height + startingPage * height);
 	}
 

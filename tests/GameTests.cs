@@ -226,10 +226,10 @@ namespace Tests
 				Assert.True(coliss_jump.isGrounded);
 				Assert.Equal(10.8f, rama.velocity.y, 3);
 
-				colission c = C<colission>(p, "rama");
-				c.SendMessage("OnCollisionStay2D", new Collision2D { collider = p.Find("Objects").GetComponentInChildren<Collider2D>() });
+				join.upal = true;
+				p.Run("hold left", "collide rama b");
 				Assert.Equal(1, colission.isJumping);
-				c.SendMessage("OnCollisionExit2D", new Collision2D());
+				p.Run("uncollide rama b");
 				Assert.Equal(0, colission.isJumping);
 			}
 		}
@@ -306,9 +306,7 @@ namespace Tests
 			using (Play p = Game(Ground()))
 			{
 				p.Run("force tors_a 3000");
-				GameObject ground = p.Find("Objects").transform.GetChild(0).gameObject;
-				p.Find("blood_tors_a0").SendMessage("OnParticleCollision", ground);
-				p.Find("blood_tors_a1").SendMessage("OnParticleCollision", ground);
+				p.Run("particles blood_tors_a0 b", "particles blood_tors_a1 b");
 				Assert.Equal(2, GameObject.FindGameObjectsWithTag("blood").Length);
 				Assert.Equal(2, GBgame.index_blood);
 				Assert.Equal(2, GBgame.add_blood.Last().GetComponent<SpriteRenderer>().sortingOrder);
@@ -381,6 +379,7 @@ namespace Tests
 				Assert.Equal(5.263158f, v.transform.localScale.x, 4);
 				Assert.Equal("player", C<SkinnedMeshRenderer>(p, "hel_a").sortingLayerName);
 				Assert.Equal(7, C<SkinnedMeshRenderer>(p, "hel_a").sortingOrder);
+				Assert.Equal("hel_a", C<SkinnedMeshRenderer>(p, "hel_a").sharedMaterial.name);
 				FixedJoint2D f = p.Find("hair_par").GetComponents<FixedJoint2D>().Single();
 				Assert.Same(C<Rigidbody2D>(p, "p_Head"), f.connectedBody);
 				Assert.Equal(0.0001f, C<Rigidbody2D>(p, "hair_par").mass);

@@ -126,6 +126,7 @@ namespace Tests
 				Assert.Null(Preview(cells.First(c => Label(c) != "track17")).sprite);
 				Transform levs = p.Find("Levels").transform;
 				Assert.Equal(-700f, levs.localPosition.y);
+				Assert.Equal(-1750f, cells[25].transform.position.y);
 				Assert.Equal(1.1f, cells[0].transform.localScale.x);
 
 				p.Run("button right", "button down", "button down", "button down", "button down", "button down", "frames 60");

@@ -56,6 +56,7 @@ namespace UnityEngine
 					if (type == typeof(Sprite)) return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
 					return t;
 				}
+			if (type == typeof(Material) && (f = Find(path, ".mat")) != null) return new Material((Shader)null) { name = Path.GetFileName(path) };
 			return null;
 		}
 	}
