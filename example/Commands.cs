@@ -1,5 +1,5 @@
 // The host's commands, one a line (see README): input for the next frame, frames, host physics
-// (triggers and joint forces) and a look at an object.
+// (triggers, collisions, particle hits and joint forces) and a look at an object.
 using System;
 using System.Globalization;
 using System.Linq;
