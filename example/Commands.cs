@@ -28,14 +28,15 @@ namespace Example
 				case "release": Input.HostKey(arg, false); Host.Frame(); break;
 				case "button": Input.HostButton(arg, true); Host.Frame(); Input.HostButton(arg, false); break;
 				case "click":
+					// A listener's exception is logged and the frame goes on, as Unity's event system does.
 					Button b = Active<Button>(arg);
-					if (b == null) Console.WriteLine("no active button " + arg); else b.onClick.Invoke();
+					if (b == null) Console.WriteLine("no active button " + arg); else try { b.onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 					Host.Frame();
 					break;
 				case "slide":
 					string name = arg.Substring(0, arg.LastIndexOf(' '));
 					Slider s = Active<Slider>(name);
-					if (s == null) Console.WriteLine("no active slider " + name); else s.value = F(a[a.Length - 1]);
+					if (s == null) Console.WriteLine("no active slider " + name); else try { s.value = F(a[a.Length - 1]); } catch (Exception e) { Debug.LogException(e); }
 					Host.Frame();
 					break;
 				case "type": Input.inputString = arg; Host.Frame(); break;

@@ -38,6 +38,7 @@ namespace Example
 			GameObject objects = Make.Obj("Objects", null);
 			GameObject centr = Make.Obj("Centr", null, typeof(Drag));
 			GameObject copy = Make.Obj("CopyObj", null);
+			copy.SetActive(false);
 			GameObject player = Make.Obj("Player", null);
 			player.tag = "Player";
 			GameObject hel = Make.Obj("Hel", player.transform, typeof(Rigidbody2D));

@@ -1507,6 +1507,12 @@ public class Draw_my : MonoBehaviour
     /// </summary>
     private void sel_all_objects()
     {
+        // An empty selection (a paste with nothing copied) does nothing: the sorted lists below
+        // are indexed at 0.
+        if (object_sel.Count == 0)
+        {
+            return;
+        }
         isSelecting = true;
         if (CreateObj == 0)
         {
@@ -1523,8 +1529,6 @@ public class Draw_my : MonoBehaviour
             groupVectors += ren.bounds.center;
         }
 
-        // Requires at least one selected object: the sorted lists are indexed at 0 and would throw
-        // on an empty selection.
         float minx = 0;
         float maxx = 0;
         float miny = 0;
@@ -2587,15 +2591,15 @@ public class Draw_my : MonoBehaviour
         {
             playGame();
         }
-        if (Input.GetKeyDown(KeyCode.L))
+        if (Input.GetKeyDown(KeyCode.L) && !KeyboardGroup.activeSelf)
         {
             lock_object();
         }
-        if (Input.GetKeyDown(KeyCode.Backspace) || Input.GetKeyDown(KeyCode.Delete))
+        if ((Input.GetKeyDown(KeyCode.Backspace) || Input.GetKeyDown(KeyCode.Delete)) && !KeyboardGroup.activeSelf)
         {
             remove_obj();
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return) && !KeyboardGroup.activeSelf)
         {
             add_polygon();
         }

@@ -60,6 +60,7 @@ public class Keyboard : MonoBehaviour {
 			File.Move(old, levels + name);
 			if (File.Exists(old + ".jpg")) File.Move(old + ".jpg", levels + name + ".jpg");
 		} else if (GB.keyboard_tip == "duplicate level") {
+			SendMessage("cancel_select_object");
 			GetComponent<Draw_my>().Save();
 			File.Copy(old, levels + name);
 			if (File.Exists(old + ".jpg")) File.Copy(old + ".jpg", levels + name + ".jpg");

@@ -75,9 +75,10 @@ public class PointMarkers : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Moves the markers of the point that the Point marker t stands for onto GB.Rage.
+	/// Rebuilds GB.Rage's mesh and moves the markers of the point that the Point marker t stands for onto it.
 	/// </summary>
 	void refreshEdit (Transform t) {
+		GB.Rage.RefreshMeshInEditor(true, true, true);
 		string i = t.name.Substring(6);
 		int n = int.Parse(i);
 		Vector3 point = GB.Rage.GetPositionWorldSpace(n);
@@ -143,7 +144,6 @@ public class PointMarkers : MonoBehaviour {
 		} else {
 			GB.Rage.SetOutControlPositionWorldSpace(n, from);
 		}
-		GB.Rage.RefreshMeshInEditor(true, true, true);
 		refreshEdit(GameObject.Find("Point " + n).transform);
 		SendMessage("update_line_mes");
 	}

@@ -124,6 +124,10 @@ public class SliderPhysic : MonoBehaviour {
 				// The sharedMaterial is edited in place, so every collider using the same material
 				// gets these values.
 				PhysicsMaterial2D p = pc.sharedMaterial;
+				if(p==null){
+					p=new PhysicsMaterial2D();
+					pc.sharedMaterial=p;
+				}
 				// Friction grows with the square, e.g. slider 5 gives 0.25 and 10 gives 1.0;
 				// bounce 10 gives 0.2.
 				p.friction=s.friction*s.friction*0.01f;

@@ -87,6 +87,11 @@ namespace Tests
 				Assert.Equal("my_level", GB.LevelName);
 				Assert.True(File.Exists(Path.Combine(p.Levels, "my_level")));
 				Assert.Empty(p.Errors);
+				// The colour button with nothing drawn (GB.Rage null as in a new run) throws in Draw_my;
+				// the host logs it and goes on.
+				GB.Rage = null;
+				p.Run("click Button_color");
+				Assert.Single(p.Errors);
 			}
 		}
 
@@ -139,6 +144,11 @@ namespace Tests
 				Assert.Equal(new Vector2(2, -5), (Vector2)line.transform.position);
 				Assert.Equal(RageSpline.Outline.Free, line.outline);
 				Assert.Empty(Markers());
+				// A double tap on the polygon being drawn finishes it (the second tap off the first one's marker).
+				p.Run("click Button_polygon", "frames 2");
+				Tap(p, 0, 5); Tap(p, 4, 5); Tap(p, 4, 8); p.Run("frames 20");
+				Tap(p, 3, 6); Tap(p, 3.3f, 6);
+				Assert.Equal(2, Object.FindObjectsOfType<RageSpline>().Count(r => r.name == "p"));
 				Assert.Empty(p.Errors);
 			}
 		}
@@ -199,8 +209,10 @@ namespace Tests
 		{
 			using (Play p = Editor(null))
 			{
-				p.Run("type one", "key return", "click Button_foto");
-				p.Run("click Button_rename", "type two", "key return");
+				p.Run("type one", "key return", "click Button_foto", "click Button_box");
+				Drag(p, 0, 0, 4, 2);
+				p.Run("click Button_rename", "type twoo", "key l", "key backspace", "key return");
+				Assert.Equal(0, Draw_my.object_sel.Single().locked);
 				Assert.Equal("two", GB.LevelName);
 				Assert.Equal(new[] { "two", "two.jpg" }, Directory.GetFiles(p.Levels).Select(Path.GetFileName).OrderBy(f => f));
 				p.Run("click Button_duplicate");
@@ -232,7 +244,9 @@ namespace Tests
 
 				GB.LevelName = "two";
 				SceneManager.LoadScene("editor");
-				p.Run("frames 2", "click Button_exit", "frames 2");
+				p.Run("frames 2");
+				Assert.NotNull(GameObject.Find("b"));
+				p.Run("click Button_exit", "frames 2");
 				Assert.Equal("menu", SceneManager.GetActiveScene().name);
 				Assert.False(GBgame.load_level);
 				Assert.Null(GameObject.Find("Objects"));

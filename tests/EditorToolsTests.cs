@@ -120,6 +120,7 @@ namespace Tests
 		{
 			using (Play p = Editor())
 			{
+				p.Run("hold left ctrl", "key v", "release left ctrl");
 				RageSpline a = Box(p, 0, 0, 2, 2);
 				p.Run("key l");
 				Tap(p, 1, 1);
@@ -137,6 +138,7 @@ namespace Tests
 
 				p.Find("Main Camera").transform.position = new Vector3(-5, 4, -20);
 				p.Run("hold left ctrl", "key c", "key v", "release left ctrl");
+				Tap(p, 0, 0);
 				RageSpline copy = Draw_my.object_sel.Single();
 				Assert.NotSame(a, copy);
 				Assert.Equal("b", copy.name);
@@ -219,6 +221,8 @@ namespace Tests
 			using (Play p = Editor())
 			{
 				RageSpline a = Box(p, 0, 0, 2, 2), b = Box(p, 4, 0, 6, 2);
+				// As Draw_my.Load leaves a shape saved with collision NO.
+				b.GetComponent<PolygonCollider2D>().sharedMaterial = null;
 				p.Run("click Button_physic", "slide MASS 5", "slide FRICTION 5", "slide BOUNCE 10", "slide SMOOTH 4", "slide ROTATE 3", "slide COLLISION 2");
 				Assert.Equal(new[] { 5, 5, 10, 4, 3, 2 }, new[] { b.mass, b.friction, b.bounce, b.VertexDensity, b.rot, b.coll });
 				PhysicsMaterial2D m = b.GetComponent<PolygonCollider2D>().sharedMaterial;
