@@ -75,9 +75,7 @@ namespace Tests
 				Assert.Equal("my_level", GB.LevelName);
 				Assert.True(File.Exists(Path.Combine(p.Levels, "my_level")));
 				Assert.Empty(p.Errors);
-				// The colour button with nothing drawn (GB.Rage null as in a new run) throws in Draw_my;
-				// the host logs it and goes on.
-				GB.Rage = null;
+				// The colour button with nothing drawn throws in Draw_my; the host logs it and goes on.
 				p.Run("click Button_color");
 				Assert.Single(p.Errors);
 			}

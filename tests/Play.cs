@@ -34,7 +34,7 @@ namespace Tests
 		static void Fresh()
 		{
 			StartGame.SettingsJSON = new SettingsClass();
-			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null;
+			GB.Login = GB.password = GB.Perehod = GB.LevelMenu = GB.LevelName = GB.LevUser = null; GB.Rage = null;
 			GB.CameraZoom = -20f; GB.Depth = 0; GB.Grid_on = GB.dead = false; GB.ads = 0;
 			GBgame.load_level = FinishCollision.fin = join.upal = false;
 			SelectMenu.showMenu = "main";
