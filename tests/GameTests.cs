@@ -1,4 +1,4 @@
-// The game scene: a level played from a file or from community bytes, GameUI's menus and keys, the
+// The game scene: a level played from a file, GameUI's menus and keys, the
 // finish, the rider's controls and breaking apart, dragging, the bike's pose and the rig tools.
 using System.IO;
 using System.Linq;
