@@ -587,6 +587,7 @@ public class SelectLevelCommunity : MonoBehaviour
 			CreateObject("Sprites/LevelSelect");
 		}
 		}
+		content.transform.parent.SendMessage("StartPage");
 		// Highlights the first cell at once; with no levels the lookup in scale_icon finds no
 		// cell.
 		scale_icon();

@@ -151,15 +151,23 @@ namespace Tests
 			using (Play p = new Play())
 			{
 				p.Start("menu-community");
-				p.Run("frames 1", "click Editor");
-				GameObject cell = p.Find("L0");
-				Assert.Equal("track17", Label(cell));
-				Assert.Equal(1.1f, cell.transform.localScale.x);
-				Assert.Equal(320, Preview(cell).sprite.texture.width);
-				Assert.Null(p.Find("L1"));
+				p.Run("frames 1");
+				for (int i = 0; i < 30; i++) File.WriteAllText(Path.Combine(p.Levels, "my_level_" + i), "x");
+				p.Run("click Editor");
+				GameObject[] cells = Enumerable.Range(0, 31).Select(i => p.Find("L" + i)).ToArray();
+				Assert.Null(p.Find("L31"));
+				Assert.Equal(320, Preview(cells.First(c => Label(c) == "track17")).sprite.texture.width);
+				Assert.Equal(1.1f, cells[0].transform.localScale.x);
+				Transform levs = p.Find("Levels").transform;
+				Assert.Equal(-740f, levs.localPosition.y);
+				Assert.Equal(cells[0].transform.position.y - 1750f, cells[25].transform.position.y);
+
+				p.Run("button down", "button down", "button down", "button down", "button down", "frames 60");
+				Assert.Equal(-390f, levs.localPosition.y);
+				string name = Label(cells[25]);
 				p.Run("button Submit");
 				Assert.Equal("game", Scene);
-				Assert.Equal("track17", GB.LevelName);
+				Assert.Equal(name, GB.LevelName);
 			}
 		}
 
