@@ -1,6 +1,7 @@
 using UnityEngine.SceneManagement;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -136,7 +137,7 @@ public class Draw_my : MonoBehaviour
             {
                 saveContainer = new Vector4(obj.GetFillColor1().r, obj.GetFillColor1().g, obj.GetFillColor1().b, obj.GetFillColor1().a);
             }
-            // Only x is stored unrounded; y and z are rounded to 3 decimals.
+            // y and z are rounded to 3 decimals here; the saved text rounds every number so.
             SaveJSON.obj.Add(new objects_prop()
             {
                 p = new Vector3(obj.transform.position.x, (float)Math.Round(obj.transform.position.y, 3), (float)Math.Round(obj.transform.position.z, 3)),
@@ -161,6 +162,8 @@ public class Draw_my : MonoBehaviour
 
 
         }
+        // Entries follow the hierarchy order the loop leaves, the order load_obj_physic pairs them by.
+        SaveJSON.obj = SaveJSON.obj.OrderBy(e => objchild[SaveJSON.obj.IndexOf(e)].transform.GetSiblingIndex()).ToList();
         SaveJSON.player = new Vector2(PlayerObj.transform.position.x, PlayerObj.transform.position.y);
         SaveJSON.fin = new Vector2(Finish.transform.position.x, Finish.transform.position.y);
         SaveJSON.grid = GB.Grid;
@@ -170,8 +173,8 @@ public class Draw_my : MonoBehaviour
         SaveJSON.cam_scal = (float)Math.Round(inputCamera.transform.localScale.x, 3);
 
         string json = JsonUtility.ToJson(SaveJSON);
-        string replace = Regex.Replace(json, @"[+-]?\d[\d\.]*", m => Math.Round(double.Parse(m.Groups[0].Value), 3).ToString());
-        Byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
+        string replace = Regex.Replace(json, @"[+-]?\d[\d\.]*", m => Math.Round(double.Parse(m.Groups[0].Value, CultureInfo.InvariantCulture), 3).ToString(CultureInfo.InvariantCulture));
+        Byte[] bytes = System.Text.Encoding.UTF8.GetBytes(replace);
         bytes = LZMAtools.CompressByteArrayToLZMAByteArray(bytes);
         File.WriteAllBytes(Application.persistentDataPath + "/levels/" + GB.LevelName, bytes);
 
@@ -208,9 +211,9 @@ public class Draw_my : MonoBehaviour
 
             }
             else {
-                // The scene's own Objects is dropped, and the field is pointed at whatever object
-                // Find returns under that name.
-                Destroy(Objects);
+                // The scene's own Objects is dropped at once, so Find returns the kept one under that
+                // name.
+                DestroyImmediate(Objects);
                 Objects = GameObject.Find("Objects");
                 load_obj_physic(SaveJSON.obj);
             }
@@ -619,9 +622,11 @@ public class Draw_my : MonoBehaviour
         // calls do not read from this texture.
         Camera.main.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(rt);
 
         // сохраняем как jpg
         byte[] bytes = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         string filename = Application.persistentDataPath + "/levels/" + GB.LevelName + ".jpg";
         System.IO.File.WriteAllBytes(filename, bytes);
 
@@ -2051,7 +2056,9 @@ public class Draw_my : MonoBehaviour
             // Markers are scaled by the camera scale so they keep the same size on screen at any
             // zoom.
             GameObject.Find("Point " + count).transform.localScale = new Vector3(point_size * MainCamera.transform.localScale.x, point_size * MainCamera.transform.localScale.x, 1);
-            PhysicsMaterial2D phys = new PhysicsMaterial2D();
+            // The material made on the first drag frame is reused on the later ones.
+            PhysicsMaterial2D phys = GB.Rage.GetComponent<PolygonCollider2D>().sharedMaterial;
+            if (phys == null) phys = new PhysicsMaterial2D();
             phys.name = "m";
             phys.friction = 1F;
             phys.bounciness = 0F;
@@ -2147,7 +2154,9 @@ public class Draw_my : MonoBehaviour
         {
             GB.Rage.SetOutControlPositionWorldSpace(0, new Vector3(mousePos.x, mousePos.y, GB.Depth));
             GameObject.Find("Point " + count).transform.localScale = new Vector3(point_size * MainCamera.transform.localScale.x, point_size * MainCamera.transform.localScale.x, 1);
-            PhysicsMaterial2D phys = new PhysicsMaterial2D();
+            // The material made on the first drag frame is reused on the later ones.
+            PhysicsMaterial2D phys = GB.Rage.GetComponent<PolygonCollider2D>().sharedMaterial;
+            if (phys == null) phys = new PhysicsMaterial2D();
             phys.name = "m";
             phys.friction = 1F;
             phys.bounciness = 0F;
@@ -2317,7 +2326,7 @@ public class Draw_my : MonoBehaviour
             if (hit.collider != null && hit.collider.tag == "drag" && hit.collider.transform.parent.name != "Centr")
             {
                 RageSpline o = hit.collider.GetComponent<RageSpline>();
-                if (GB.Depth == o.layer)
+                if (GB.Depth == o.layer && !object_sel.Contains(o))
                 {
 
                     object_sel.Add(o);

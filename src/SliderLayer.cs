@@ -97,7 +97,7 @@ public class SliderLayer : MonoBehaviour {
 		});
 		//---------------------------------------------------------------------
 		text_ORDER = ORDER.transform.GetComponentsInChildren<Text>(true);
-		text_ORDER[0].text = (ORDER.value*255).ToString("#0");
+		text_ORDER[0].text = (ORDER.value).ToString("#0");
 		//---------------------------------------------------------------------
 
 		DEPTH.onValueChanged.AddListener(delegate {
@@ -105,7 +105,7 @@ public class SliderLayer : MonoBehaviour {
 		});
 		//---------------------------------------------------------------------
 		text_DEPTH = DEPTH.transform.GetComponentsInChildren<Text>(true);
-		text_DEPTH[0].text = (DEPTH.value*255).ToString("#0");
+		text_DEPTH[0].text = (DEPTH.value).ToString("#0");
 		//---------------------------------------------------------------------
 
 	}
@@ -167,9 +167,9 @@ public class SliderLayer : MonoBehaviour {
 
 	public void ValueChangeORDER(){
 		if(Draw_my.object_sel.Count>0 & !load){
-				// Sorted by current order so that inserting each at the same index keeps the
-				// selection's relative order.
-				Draw_my.object_sel=Draw_my.object_sel.OrderBy(x=>x.GetComponent<Renderer>().sortingOrder).ToList();
+				// Highest order first: each inserted at the same index then pushes the ones before it
+				// down, which keeps the selection's relative order.
+				Draw_my.object_sel=Draw_my.object_sel.OrderByDescending(x=>x.GetComponent<Renderer>().sortingOrder).ToList();
 
 			foreach(RageSpline s in Draw_my.object_sel){
 					MeshRenderer mr = s.GetComponent<MeshRenderer>();

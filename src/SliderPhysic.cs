@@ -54,13 +54,13 @@ public class SliderPhysic : MonoBehaviour {
 		});
 		//---------------------------------------------------------------------
 		text_r = MASS.transform.GetComponentsInChildren<Text>(true);
-		text_r[0].text = (MASS.value*255).ToString("#0");
+		text_r[0].text = (MASS.value).ToString("#0");
 		//---------------------------------------------------------------------
 		text_g = FRICTION.transform.GetComponentsInChildren<Text>(true);
-		text_g[0].text = (FRICTION.value*255).ToString("#0");
+		text_g[0].text = (FRICTION.value).ToString("#0");
 		//---------------------------------------------------------------------
 		text_b = BOUNCE.transform.GetComponentsInChildren<Text>(true);
-		text_b[0].text = (BOUNCE.value*255).ToString("#0");
+		text_b[0].text = (BOUNCE.value).ToString("#0");
 		//---------------------------------------------------------------------
 		text_SMOOTH = SMOOTH.transform.GetComponentsInChildren<Text>(true);
 		text_SMOOTH[0].text = (SMOOTH.value).ToString("#0");

@@ -238,6 +238,13 @@ namespace Tests
 				Tap(p, 9, 9);
 				Assert.Equal(new[] { b, c, a }, p.Find("Objects").GetComponentsInChildren<RageSpline>());
 				Assert.Equal(new[] { 0, 1, 2 }, new[] { b, c, a }.Select(s => s.GetComponent<Renderer>().sortingOrder));
+				// Two shapes moved together keep their order between them.
+				Tap(p, 9, 1);
+				p.Run("hold left shift");
+				Tap(p, 1, 1);
+				p.Run("release left shift", "click Button_layer", "slide ORDER 0");
+				Tap(p, 9, 9);
+				Assert.Equal(new[] { c, a, b }, p.Find("Objects").GetComponentsInChildren<RageSpline>());
 				Tap(p, 5, 1);
 				p.Run("click Button_layer", "slide LayerDEPTH 4");
 				Assert.Equal(new object[] { 4f, "z 4", 4 }, new object[] { b.transform.position.z, b.GetComponent<Renderer>().sortingLayerName, b.layer });
@@ -318,6 +325,12 @@ namespace Tests
 				Tap(p, 3, 5);
 				Move(p, -1, 1, -0.5f, 1, 1, 1, 3, 1, 5, 1, 7, 1);
 				Assert.Equal(new[] { a }, Draw_my.object_sel);
+				// A locked shape stays under Objects, and is taken once however long the lasso is on it.
+				p.Run("key l");
+				Tap(p, 3, 5);
+				Move(p, -1, 1, 0.5f, 1, 1, 1, 1.5f, 1, 3, 1);
+				Assert.Equal(new[] { a }, Draw_my.object_sel);
+				p.Run("key l");
 				p.Run("hold left ctrl", "key c", "slide DEPTH 2", "key v", "release left ctrl");
 				RageSpline copy = Draw_my.object_sel.Single();
 				Assert.Equal(new object[] { 2f, 2, "z 2" }, new object[] { copy.transform.position.z, copy.layer, copy.GetComponent<Renderer>().sortingLayerName });
