@@ -118,7 +118,7 @@ public class hel_contr : MonoBehaviour
             }
 
             // A release only counts after a press seen while still riding.
-            if ((Input.GetButtonDown(jump_b) || CrossPlatformInputManager.GetButtonDown(jump_b)) && !join.upal)
+            if ((Input.GetKeyDown(jump_b) || CrossPlatformInputManager.GetButtonDown(jump_b)) && !join.upal)
             {
                 jump_beg = true;
             }

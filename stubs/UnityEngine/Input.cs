@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Input: key, virtual button, mouse and text state set by the host
-// (see Host.Input*). A press is down for one frame. Also sends OnMouseDown/OnMouseDrag/OnMouseUp to
+// (see Host.Input*). A press is down for one frame; a button name that the input settings lack
+// (they hold Submit, Cancel, up, down, left, right) throws, as in Unity. Also sends OnMouseDown/OnMouseDrag/OnMouseUp to
 // the collider under the pointer, as Unity does.
 using System.Collections.Generic;
 using System.Linq;
@@ -66,9 +67,15 @@ namespace UnityEngine
 		public static bool GetKeyUp(string name) { return up.Contains(name); }
 		public static bool GetKey(KeyCode k) { return GetKey(KeyName(k)); }
 		public static bool GetKeyDown(KeyCode k) { return GetKeyDown(KeyName(k)); }
-		public static bool GetButton(string name) { return buttonsHeld.Contains(name); }
-		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
+		static readonly HashSet<string> buttons = new HashSet<string> { "Submit", "Cancel", "up", "down", "left", "right" };
+		static string Button(string name)
+		{
+			if (!buttons.Contains(name)) throw new System.ArgumentException("Input Button " + name + " is not setup.");
+			return name;
+		}
+		public static bool GetButton(string name) { return buttonsHeld.Contains(Button(name)); }
+		public static bool GetButtonDown(string name) { return buttonsDown.Contains(Button(name)); }
+		public static bool GetButtonUp(string name) { return buttonsUp.Contains(Button(name)); }
 		public static float GetAxis(string name) { return name == "Mouse ScrollWheel" ? scroll : 0f; }
 
 		// ---- mouse ----
