@@ -216,6 +216,8 @@ public class GameUI : MonoBehaviour {
         }
         GB.ads++;
         Camera.main.GetComponent<RapidBlurEffect>().enabled = true;
+        // Resets the selection so that menu item 0 is the one highlighted.
+        select_button_menu = 0;
         if (GB.Perehod == "community") {
             showMenu = "finishCommunity";
             FinishMenuCommunity.SetActive(true);
@@ -231,8 +233,6 @@ public class GameUI : MonoBehaviour {
         TimesEnd.text = Times.text;
         TimesEndOnline.text = Times.text;
         ControlButtons.SetActive(false);
-        // Resets the selection so that menu item 0 is the one highlighted.
-        select_button_menu = 0;
         HelpButton.SetActive(true);
         Animator anim = GameMenu.GetComponent<Animator>();
         anim.Play("lev_sel_u_pc");
@@ -440,13 +440,13 @@ public class GameUI : MonoBehaviour {
                 }
             }
             // The finish menus are laid out in a row, so left and right move the selection. Unlike
-            // the pause menus, there is no activeSelf check and no shake.
-            if (Input.GetButtonDown("left") && select_button_menu > 0) {
+            // the pause menus, there is no shake.
+            if (Input.GetButtonDown("left") && FinishMenu.activeSelf && select_button_menu > 0) {
                 norm_button(FinishButtons);
                 select_button_menu--;
                 scale_button(FinishButtons);
             }
-            if (Input.GetButtonDown("right") && select_button_menu < 2) {
+            if (Input.GetButtonDown("right") && FinishMenu.activeSelf && select_button_menu < 2) {
                 norm_button(FinishButtons);
                 select_button_menu++;
                 scale_button(FinishButtons);
@@ -465,12 +465,12 @@ public class GameUI : MonoBehaviour {
                     Exit();
                 }
             }
-            if (Input.GetButtonDown("left") && select_button_menu > 0) {
+            if (Input.GetButtonDown("left") && FinishMenuCommunity.activeSelf && select_button_menu > 0) {
                 norm_button(FinishButtonsCommunity);
                 select_button_menu--;
                 scale_button(FinishButtonsCommunity);
             }
-            if (Input.GetButtonDown("right") && select_button_menu < 1) {
+            if (Input.GetButtonDown("right") && FinishMenuCommunity.activeSelf && select_button_menu < 1) {
                 norm_button(FinishButtonsCommunity);
                 select_button_menu++;
                 scale_button(FinishButtonsCommunity);

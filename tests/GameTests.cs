@@ -136,8 +136,10 @@ namespace Tests
 		{
 			using (Play p = Game())
 			{
-				p.Run("frames 30", "trigger Finish rama", "frames 30", "trigger Finish rama");
+				p.Run("button Cancel", "button down", "button down", "button down", "button Cancel");
+				p.Run("frames 29", "trigger Finish rama", "frames 30", "trigger Finish rama");
 				Assert.True(p.Find("FinishMenu").activeSelf && p.Find("HelpButton").activeSelf);
+				Assert.Equal(1.5f, p.Find("RestartF").transform.localScale.x);
 				Assert.False(p.Find("ControlButtons").activeSelf);
 				Assert.Equal(Text(p, "Times"), Text(p, "TimesEnd"));
 				Assert.Equal("00:00:500", Text(p, "TimesEnd"));
@@ -152,7 +154,9 @@ namespace Tests
 					Assert.Equal(ads, GB.ads);
 				}
 
-				p.Run("key r");
+				p.Run("key r", "button right", "button right", "button Cancel", "button Submit");
+				Assert.Equal("game", SceneManager.GetActiveScene().name);
+				Assert.Equal(1f, Time.timeScale);
 				join.upal = true;
 				p.Run("trigger Finish rama");
 				Assert.False(p.Find("FinishMenu").activeSelf);
