@@ -80,6 +80,7 @@ IEnumerator LoadNewScene() {
     // Выводим текущий прогресс
     float progress = 0.5f*async.progress/0.9f;
     print("<Loading Map : "+ "editor" + " : " + (progress * 100).ToString("F0") + ">");
+    yield return null;
 	}
 
   //Когда сцена достигла 90% процент включаем возможность открыть сцену
@@ -100,6 +101,11 @@ IEnumerator LoadNewScene() {
     {
 		WWW www = new WWW(url);
 		yield return www;
+		if (www.error != null)
+		{
+			Debug.Log("ERROR: " + www.error);
+			yield break;
+		}
 		// The downloaded level bytes are handed over through GB before the loading canvas takes
 		// over.
 		GB.LoadLevel=www.bytes;
@@ -161,6 +167,9 @@ IEnumerator LoadNewScene() {
 		else 
 	{
 		Debug.Log("ERROR: " + www.error);
+		// Nothing more can be fetched, so the list ends at the levels it holds and moves are free.
+		AllLevels=count;
+		LOAD=false;
 	}
 	}
 	

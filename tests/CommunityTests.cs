@@ -144,7 +144,25 @@ namespace Tests
 			p.Run("click ExitComm", "frames 15");
 			Assert.True(p.Find("SelectEditor").activeSelf);
 			Assert.Equal("lev30", Texts("L0")[0]);
+			File.Delete(Path.Combine(srv, "lev", "lev30"));
+			p.Run("button Submit", "frames 10");
+			Assert.Equal("menu", Scene);
+			Assert.Equal("lev30", Texts("L0")[0]);
 			Assert.Empty(p.Errors);
+		}
+
+		[Fact]
+		public void J5_APageThatFailsLeavesTheListMoving()
+		{
+			for (int i = 1; i <= 55; i++) Publish("lev" + i, "ann");
+			Saved("bob", "pw");
+			p.Start("menu");
+			p.Run("frames 2", "click Community", "frames 15");
+			for (int i = 0; i < 8; i++) p.Run("button down");
+			server.Stop();
+			p.Run("button down", "button down", "button up", "button down");
+			Assert.Equal(1.1f, p.Find("L45").transform.localScale.x);
+			Assert.Null(p.Find("L50"));
 		}
 
 		[Fact]
